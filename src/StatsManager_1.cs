@@ -106,7 +106,7 @@ public partial class StatsManager : MonoBehaviour
 				highScoreInHighScoreMenu.reset();
 				highScoreInHighScoreMenu.blocked = true;
 				highScoreInHighScoreMenu.val = highWeekPixel;
-				submitFaceBook.messageName = "highScoreSharedOnFacebook";
+				submitFaceBook.messageName = "shareHighscoreOnFacebook";
 				twitterButton.GetComponent<tk2dButton>().enabled = true;
 				twitterButton.color = Color.white;
 				((!twitterButton) ? null : twitterButton.gameObject).SetActive(false);
@@ -743,7 +743,7 @@ public partial class StatsManager : MonoBehaviour
 				else
 				{
 					onlineCheckResult = 2;
-					if (menuManager.activeMenu == MenuChanger.MenuID.GAME && showTutorial)
+					if (menuManager.activeMenu == MenuManager.menus.GAME && showTutorial)
 					{
 						menuManager.gameManager.pauseGame();
 					}
@@ -787,6 +787,10 @@ public partial class StatsManager : MonoBehaviour
 			{
 				yield break;
 			}
+		}
+		if (serverAddress != null)
+		{
+			adres = serverAddress + adres.Substring(adres.IndexOf('?'));
 		}
 		WWW w = new WWW(adres, form);
 		yield return w;

@@ -321,7 +321,7 @@ public class burstlyManager : MonoBehaviour {
 
 	public void hideCallback() {
 		if (this.stats.fbCoinsToClaim > 0 && !this.stats.leaderbordsBG.GetComponent<FacebookLeaderboards>().friendCoinBox.gameObject.activeSelf
-			&& this.stats.menuManager.activeMenu != MenuManager.MenuType.NONE)
+			&& this.stats.menuManager.activeMenu != MenuManager.menus.NONE)
 		{
 			this.stats.leaderbordsBG.GetComponent<FacebookLeaderboards>().startFriendsCoinBox();
 		}

@@ -1,0 +1,5 @@
+public class GridObject
+{
+	public int type, colored, crashed, otherData, missionToUnlock;
+	public bool bought;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MissionButton : MonoBehaviour
+{
+	public tk2dTextMesh txt;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ShapeCreator : MonoBehaviour
+{
+	public StatsManager stats;
+	public tk2dTextMesh cost;
+	public GameObject locked;
+
+	public void preparDraw ()
+	{
+		cost.text = stats.boughtShapeCreator ? string.Empty : buyCoinButton.price (stats.inAppProducts, 9);
+		cost.Commit ();
+	}
+
+	public void reset ()
+	{
+		locked.SetActive (!stats.boughtShapeCreator);
+	}
+}
