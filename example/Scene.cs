@@ -43,6 +43,7 @@ public class Scene
 		foreach (Type t in new Type[] { typeof(TrophyManager), typeof(HatsHolder), typeof(GridObjectGenerator), typeof(Dialog), typeof(PromoBox), typeof(AudioPlayer), typeof(WallPaperGenerator), typeof(OptionsMenu), typeof(BuyCoinMenu), typeof(megatokenMenu), typeof(ShopMain), typeof(MainMenuUpdater), typeof(ShapeCreator), typeof(PixelWallSelect) }) {
 			shared [t] = (Component)make (t, null, t.Name, -1);
 		}
+		shared [typeof(AudioPlayer)].gameObject.AddComponent<AudioSource> ();
 		stats.leaderbordsBG = leaderboards.gameObject;
 		menuManager.pixelWallMenu = pixelWall.gameObject;
 		menuManager.optionsMenu = shared [typeof(OptionsMenu)].gameObject;
@@ -59,7 +60,7 @@ public class Scene
 		add<tk2dTextMesh> (hint, "progres");
 		add<tk2dTextMesh> (hint, "hint text");
 		stats.distanceCoinText = add<tk2dTextMesh> (null, "distanceCoinText");
-		add<blickShower> (stats.distanceCoinText.transform, "doubleIco");
+		add<blickShower> (stats.distanceCoinText.transform, "doubleIco").gameObject.AddComponent<tk2dSprite> ();
 		burstly.tr = add<TransformXMove> (null, "coinLabel");
 		add<TransformYMove> (burstly.tr.transform, "collectCoinButton");
 		stats.gamecenterText = add<TransformXMove> (null, "gamecenterText").gameObject.AddComponent<tk2dTextMesh> ();
@@ -71,10 +72,12 @@ public class Scene
 		WallpaperButton tile = add<WallpaperButton> (scroller.transform, "tile");
 		wallpaperMenu.button = tile;
 		tile.holder = scroller;
+		tk2dButton tap = tile.gameObject.AddComponent<tk2dButton> ();
+		tap.targetObject = tile.gameObject;
+		tap.messageName = "Click";
 		collectibles = child (null, "collectibles");
 		tile.holderInCollectibleMenu = collectibles;
 		tile.gem = add<tk2dSprite> (tile.transform, "gem").transform;
-		add<tk2dSprite> (tile.gem, "gem piece");
 		for (int i = 0; i < ColorManager.sets.Length; i++) {
 			CollectibleItem item = add<CollectibleItem> (collectibles, "collectible" + i);
 			item.colorId = i;
@@ -88,6 +91,10 @@ public class Scene
 			foreach (Component c in g.GetComponents<Component> ()) {
 				fill (c, 0);
 			}
+		}
+		// What the scene keeps hidden until it is called for.
+		foreach (GameObject g in new GameObject[] { stats.dialog.gameObject, stats.promoBox.gameObject, stats.gamecenterText.gameObject, leaderboards.friendCoinBox.gameObject, menuManager.waiting, menuManager.wallpapersShow }) {
+			g.SetActive (false);
 		}
 	}
 
@@ -115,14 +122,18 @@ public class Scene
 			return;
 		}
 		foreach (FieldInfo f in c.GetType ().GetFields (BindingFlags.Public | BindingFlags.Instance)) {
-			if (f.GetValue (c) != null && !(f.GetValue (c) is Array && ((Array)f.GetValue (c)).Length == 0)) {
+			// Arrays sized in code but holding no objects count as empty too.
+			Array old = f.GetValue (c) as Array;
+			if (f.GetValue (c) != null && !(old != null && (old.Length == 0 || Array.IndexOf (old, null) >= 0))) {
 				continue;
 			}
 			Type t = f.FieldType;
 			if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom (t.GetElementType ())) {
-				Array a = Array.CreateInstance (t.GetElementType (), 3);
-				for (int i = 0; i < 3; i++) {
-					a.SetValue (make (t.GetElementType (), c.transform, f.Name + i, depth), i);
+				Array a = old != null && old.Length > 0 ? old : Array.CreateInstance (t.GetElementType (), 3);
+				for (int i = 0; i < a.Length; i++) {
+					if (a.GetValue (i) == null) {
+						a.SetValue (make (t.GetElementType (), c.transform, f.Name + i, depth), i);
+					}
 				}
 				f.SetValue (c, a);
 			} else if (typeof(UnityEngine.Object).IsAssignableFrom (t)) {

@@ -1,8 +1,10 @@
+using System.Collections;
 using UnityEngine;
 
 public class GameManager : MonoBehaviour
 {
 	public MenuManager menuManager;
+	public StatsManager stats;
 	public Player player;
 	public TransformXMove collectibleCollected;
 	public tk2dTextMesh collectibleText;
@@ -10,6 +12,13 @@ public class GameManager : MonoBehaviour
 	public tk2dCamera cam;
 	public GameObject missionParticles;
 	public float auraTime, speedUpTime;
+
+	// The missions panel is built once the profile is loaded.
+	IEnumerator Start ()
+	{
+		yield return null;
+		stats.init ();
+	}
 
 	// The banner that was busy shows the queued record when its move ends.
 	public void collectibleCollectedBestCallback ()

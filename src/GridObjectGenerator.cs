@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// 100 shape types in three size groups; the first ten of each group are owned from the start.
+// 100 shape types in three size groups; the first ten small and middle shapes and two big ones are owned from the start.
 public class GridObjectGenerator : MonoBehaviour
 {
 	public List<GridObject> gridObjects = new List<GridObject> ();
@@ -18,7 +18,7 @@ public class GridObjectGenerator : MonoBehaviour
 			shape.type = i;
 			int group = i * 3 / 100;
 			int index = sortedObjects [group].Count;
-			shape.bought = index < 10;
+			shape.bought = index < (group == 2 ? 2 : 10);
 			shape.missionToUnlock = shape.bought ? 0 : (group == 2 && index % 5 == 0 ? -1 - index % 11 : index * 2);
 			gridObjects.Add (shape);
 			sortedObjects [group].Add (shape);

@@ -40,6 +40,9 @@ public class MissionManager
 			return new Mission (0, 25, 1, 10);
 		}
 		generated++;
+		if (generated == 2 && ReviveMission.nextDifficult == 0) {
+			return new ReviveMission (1, 10);
+		}
 		int kind = 1 + generated % 3;
 		return new Mission (kind, kind == 1 ? 50 * generated : -1, kind == 1 ? 1 : 5 * generated, 5 * generated);
 	}
@@ -63,6 +66,9 @@ public class MissionManager
 		for (int i = 0; i < mission.Length; i++) {
 			if (mission [i] != null && mission [i].isComplete ()) {
 				stats.finishedMissions++;
+				if (mission [i] is ReviveMission) {
+					ReviveMission.nextDifficult++;
+				}
 				stats.addCoin (mission [i].reward, false);
 				mission [i] = newMission ();
 			}

@@ -89,8 +89,8 @@ public partial class StatsManager : MonoBehaviour
 	public const string notSendScoreKey = "notSendScore";
 	public const string notSendScoreTimeKey = "notSendScoreTime";
 
-	// The game server's address; the scene points it at the server (null keeps the address the code names).
-	public string serverAddress;
+	// The game server's address, by default the one the code names; the scene points it at the server.
+	public string serverAddress = "https://game-backend.example/mega-dead-pixel/db-interface.php";
 
 	public int allColoretPixels, allGainedCoins, allMegagems, allPaintPixelsByCrash, bestCoinInOneFall, bestColoredObjectsInOneFall, bestDistanceInOneFall, bestPainObjectByCrash, bestPaintPixelsByCrash, bestWhitePixelsInOneFall, bestmegapixelsInOneFall;
 	public int bonusHatDialogShowDeath, boughtCoins, boughtMegatokens, claimedCoins, coins, coinsInAllRuns, coloredObjectAll, deathCounter, deathsFromBoughtShape, deathsFromColorBought, deathsFromLastBoughtHat, fallStepsAll, fallsWithoutMegapixels;

@@ -818,7 +818,7 @@ public partial class StatsManager : MonoBehaviour
 
 	public void collectFBcoins()
 	{
-		addCoin(fbCoinsToClaim);
+		addCoin(fbCoinsToClaim, false);
 		lastFBAddCoins = DateTime.UtcNow;
 		fbCoinsToClaim = 0;
 		leaderbordsBG.GetComponent<FacebookLeaderboards>().hideFriendsCoinBox();

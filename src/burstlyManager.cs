@@ -131,6 +131,7 @@ public class burstlyManager : MonoBehaviour {
         FuseSDK.SessionStartReceived -= sessionStarted;
         FuseSDK.AdAvailabilityResponse -= adAvailabilityResponse;
         FuseSDK.AdWillClose -= adWillClose;
+        FuseSDK.GameConfigurationReceived -= adrealyGedAppParams;
     }
 	
     private void adrealyGedAppParams() {

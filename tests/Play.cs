@@ -68,6 +68,7 @@ public static class Play
 		if (terms) {
 			DataSaver.load ();
 			DataSaver.SetInt ("TermsOK", 1);
+			DataSaver.Save ();
 		}
 		Scene scene = Scene.Build (server.address);
 		EngineLoop.Step ();

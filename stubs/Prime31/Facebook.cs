@@ -1,5 +1,6 @@
 // Stand-in for Prime31's Facebook plug-in (Facebook, FacebookAndroid, FacebookManager, P31Error): session, user and scores kept in memory.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -79,6 +80,12 @@ namespace Prime31 {
 		}
 
 		public static void login() {
+			Facebook.instance.surrogate.StartCoroutine(loginLater());
+		}
+
+		// The session opens or fails a frame later, as the plug-in answers later.
+		static IEnumerator loginLater() {
+			yield return null;
 			if (loginAllowed) {
 				sessionValid = true;
 				if (!permissions.Contains("public_profile")) { permissions.Add("public_profile"); }

@@ -40,10 +40,14 @@ public class tk2dTextMesh : MonoBehaviour {
 public class tk2dButton : MonoBehaviour {
 	public GameObject targetObject;
 	public string messageName = "";
+	bool sending;
 
 	public void Click() {
-		if (enabled && gameObject.activeInHierarchy && targetObject && !string.IsNullOrEmpty(messageName)) {
+		// The message can reach this button too (a tile's "Click" on its own object): send it once.
+		if (!sending && enabled && gameObject.activeInHierarchy && targetObject && !string.IsNullOrEmpty(messageName)) {
+			sending = true;
 			targetObject.SendMessage(messageName);
+			sending = false;
 		}
 	}
 }
