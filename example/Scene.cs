@@ -96,6 +96,15 @@ public class Scene
 		foreach (GameObject g in new GameObject[] { stats.dialog.gameObject, stats.promoBox.gameObject, stats.gamecenterText.gameObject, leaderboards.friendCoinBox.gameObject, menuManager.waiting, menuManager.wallpapersShow }) {
 			g.SetActive (false);
 		}
+		// The effects and buttons the scripts find on the objects they point at.
+		stats.coinsText.gameObject.AddComponent<Colorer> ();
+		stats.coinsText.gameObject.AddComponent<Scaler> ();
+		stats.highScoreInHighScoreMenu.gameObject.AddComponent<AplhaBlick> ();
+		foreach (tk2dSprite ico in stats.mIco) {
+			ico.gameObject.AddComponent<Scaler> ();
+		}
+		stats.twitterButton.gameObject.AddComponent<tk2dButton> ();
+		stats.submitFaceBook.targetObject = stats.gameObject;
 	}
 
 	T add<T> (Transform parent, string name) where T : Component
@@ -161,7 +170,7 @@ public class Scene
 			return g.transform;
 		}
 		Component c = g.AddComponent (t);
-		foreach (Type extra in new Type[] { typeof(tk2dTextMesh), typeof(tk2dSprite), typeof(tk2dSlicedSprite), typeof(tk2dButton), typeof(Scaler), typeof(Colorer), typeof(AplhaBlick) }) {
+		foreach (Type extra in new Type[] { typeof(tk2dTextMesh), typeof(tk2dSprite), typeof(tk2dSlicedSprite) }) {
 			if (g.GetComponent (extra) == null && !(c is tk2dBaseSprite && typeof(tk2dBaseSprite).IsAssignableFrom (extra))) {
 				g.AddComponent (extra);
 			}
