@@ -3,12 +3,10 @@ using UnityEngine;
 
 public class WallPaperGenerator : MonoBehaviour
 {
-	public int shownId;
 	public WallpaperButton shown;
 
 	public void prepareDraw (int id, WallpaperButton b)
 	{
-		shownId = id;
 		shown = b;
 		fill (b.posX, 640f);
 		fill (b.posY, 960f);

@@ -79,10 +79,10 @@ public class WallpaperTests
 		v.SetActive (false);
 		Assert.True (w.haveNew ());
 		w.holder.allowClick = false;
-		t.GetComponent<tk2dButton> ().Click ();
+		t.GetComponent<tk2dButton> ().Tap ();
 		Assert.False (t.generated || v.activeSelf);
 		w.holder.allowClick = true;
-		t.GetComponent<tk2dButton> ().Click ();
+		t.GetComponent<tk2dButton> ().Tap ();
 		Assert.False (s.leaderboards.friendCoinBox.gameObject.activeSelf || w.haveNew ());
 		Assert.True (t.generated && v.activeSelf && s.burstly.tr.allowDeactive && t.generator.shown == t);
 		Assert.DoesNotContain (int.MinValue, t.shapeIDs);

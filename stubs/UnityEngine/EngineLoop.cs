@@ -35,7 +35,7 @@ namespace UnityEngine {
 					all.AddRange(g.components);
 				}
 				foreach (Component c in all) {
-					if (!c.awoken && !c.destroyed && c.gameObject.activeInHierarchy) {
+					if (!c.awoken && c.gameObject.activeInHierarchy) {
 						c.awoken = true;
 						Call(c, "Awake");
 					}
@@ -55,7 +55,7 @@ namespace UnityEngine {
 					if (r.done) {
 						continue;
 					}
-					if (r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) {
+					if (!r.owner.gameObject.activeInHierarchy) {
 						End(r);
 					} else if (Ready(r)) {
 						Advance(r);
@@ -96,7 +96,7 @@ namespace UnityEngine {
 		}
 
 		static bool Live(Component c) {
-			return !c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled);
+			return c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled);
 		}
 
 		internal static bool Call(Component c, string name, params object[] args) {

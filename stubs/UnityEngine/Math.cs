@@ -28,8 +28,6 @@ namespace UnityEngine {
 			this.z = z;
 		}
 
-		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
-
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 
 		public static Vector3 operator *(Vector3 v, float d) {
@@ -38,10 +36,6 @@ namespace UnityEngine {
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) {
 			return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-		}
-
-		public static Vector3 operator -(Vector3 a, Vector3 b) {
-			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 	}
 
@@ -61,8 +55,6 @@ namespace UnityEngine {
 		public static Color white { get { return new Color(1f, 1f, 1f); } }
 
 		public static Color black { get { return new Color(0f, 0f, 0f); } }
-
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public static bool operator ==(Color c, Color d) {
 			return c.r == d.r && c.g == d.g && c.b == d.b && c.a == d.a;

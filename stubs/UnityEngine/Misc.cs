@@ -44,10 +44,6 @@ namespace UnityEngine {
 		public void Pause() {
 			isPlaying = false;
 		}
-
-		public void Stop() {
-			isPlaying = false;
-		}
 	}
 
 	public class WaitForSeconds {

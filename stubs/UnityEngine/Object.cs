@@ -7,12 +7,10 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
 	public class Object {
-		internal bool destroyed;
-
 		public virtual string name { get; set; }
 
 		public static implicit operator bool(Object o) {
-			return o != null && !o.destroyed;
+			return o != null;
 		}
 
 		public static T Instantiate<T>(T original) where T : Object {
@@ -83,36 +81,12 @@ namespace UnityEngine {
 			}
 			return v;
 		}
-
-		public static void Destroy(Object o) {
-			if (!o) {
-				return;
-			}
-			o.destroyed = true;
-			if (o is Component) {
-				((Component)o).gameObject.components.Remove((Component)o);
-			} else if (o is GameObject) {
-				GameObject g = (GameObject)o;
-				g.transform.parent = null;
-				List<Object> all = new List<Object>();
-				Collect(g, all);
-				foreach (Object x in all) {
-					x.destroyed = true;
-					if (x is GameObject) {
-						EngineLoop.objects.Remove((GameObject)x);
-					}
-				}
-			}
-		}
 	}
 
 	public class GameObject : Object {
 		internal List<Component> components = new List<Component>();
 		internal bool active = true;
 		Transform tr;
-
-		public GameObject() : this("New Game Object") {
-		}
 
 		public GameObject(string name) {
 			this.name = name;
@@ -208,12 +182,6 @@ namespace UnityEngine {
 			EngineLoop.routines.Add(c);
 			EngineLoop.Advance(c);
 			return c;
-		}
-
-		public void StopAllCoroutines() {
-			foreach (Coroutine c in EngineLoop.routines.FindAll(r => r.owner == this)) {
-				EngineLoop.End(c);
-			}
 		}
 	}
 

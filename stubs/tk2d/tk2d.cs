@@ -40,14 +40,11 @@ public class tk2dTextMesh : MonoBehaviour {
 public class tk2dButton : MonoBehaviour {
 	public GameObject targetObject;
 	public string messageName = "";
-	bool sending;
 
-	public void Click() {
-		// The message can reach this button too (a tile's "Click" on its own object): send it once.
-		if (!sending && enabled && gameObject.activeInHierarchy && targetObject && !string.IsNullOrEmpty(messageName)) {
-			sending = true;
+	// A tap: the button sends its message to its target.
+	public void Tap() {
+		if (enabled && gameObject.activeInHierarchy && targetObject && !string.IsNullOrEmpty(messageName)) {
 			targetObject.SendMessage(messageName);
-			sending = false;
 		}
 	}
 }
