@@ -105,6 +105,11 @@ public class Scene
 		}
 		stats.twitterButton.gameObject.AddComponent<tk2dButton> ();
 		stats.submitFaceBook.targetObject = stats.gameObject;
+		foreach (GameObject b in new GameObject[] { stats.dialog.okButton, stats.dialog.cancelButton }) {
+			tk2dButton t = b.AddComponent<tk2dButton> ();
+			t.targetObject = stats.dialog.gameObject;
+			t.messageName = b == stats.dialog.okButton ? "ok" : "cancel";
+		}
 	}
 
 	T add<T> (Transform parent, string name) where T : Component

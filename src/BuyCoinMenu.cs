@@ -18,5 +18,10 @@ public class BuyCoinMenu : MonoBehaviour
 			costs [i].text = buyCoinButton.price (stats.inAppProducts, i);
 			costs [i].Commit ();
 		}
+		// The doubler's saving since its first price, beside the price while it isn't owned.
+		if (stats.gainCoinMultiplier <= 1 && stats.coinDoublerSave > 0) {
+			costs [4].text += " -" + stats.coinDoublerSave + "%";
+			costs [4].Commit ();
+		}
 	}
 }

@@ -17,6 +17,7 @@ public class MenuManager : MonoBehaviour
 	public static bool TermsOK;
 
 	public GameManager gameManager;
+	public WallpaperMenu wallpaperMenu;
 	public GameObject coinShopMenu, mainMenu, megatokenMenu, optionsMenu, pixelWallMenu, pixelWallsMenu, shapeCreator, shopMainMenu, wallpapersShow, waiting;
 	public Transform menuHolder, pause;
 	public bool askversionAlways, socialNotification, started;
@@ -39,8 +40,10 @@ public class MenuManager : MonoBehaviour
 		optionsMenu.GetComponent<OptionsMenu> ().updatePlayGameServicesButton ();
 	}
 
+	// A layout has just been drawn: the menu's layouts go into the save data.
 	public void initWallpapersShow ()
 	{
+		wallpaperMenu.save ();
 		wallpapersShow.SetActive (true);
 	}
 

@@ -2,7 +2,7 @@ using System;
 using AssemblyCSharp;
 using UnityEngine;
 
-// Kinds: 0 fall metres (the tutorial), 1 megapixel at metres, 2 coins, 3 painted shapes, 4 revives.
+// Kinds: 1 megapixel at metres, 3 painted shapes (the tutorial is one), 4 revives.
 public class MissionManager
 {
 	public class MissionHolder
@@ -25,6 +25,10 @@ public class MissionManager
 
 	public void init ()
 	{
+		// The saved missions come back when the panel is first built.
+		if (mission [0] == null) {
+			load ();
+		}
 		for (int i = 0; i < mission.Length; i++) {
 			if (mission [i] == null) {
 				mission [i] = newMission ();
@@ -35,16 +39,53 @@ public class MissionManager
 
 	Mission newMission ()
 	{
-		if (!stats.showTutorial && generated == 0) {
-			generated++;
-			return new Mission (0, 25, 1, 10);
-		}
 		generated++;
+		if (!stats.showTutorial && generated == 1) {
+			return count (new Mission (3, -1, 1, 10));
+		}
 		if (generated == 2 && ReviveMission.nextDifficult == 0) {
 			return new ReviveMission (1, 10);
 		}
-		int kind = 1 + generated % 3;
-		return new Mission (kind, kind == 1 ? 50 * generated : -1, kind == 1 ? 1 : 5 * generated, 5 * generated);
+		int kind = generated % 2 == 0 ? 1 : 3;
+		return count (new Mission (kind, kind == 1 ? 50 * generated : -1, kind == 1 ? 1 : 5 * generated, 5 * generated));
+	}
+
+	// Each painted-shape mission dealt counts toward the bought-shape offers.
+	Mission count (Mission m)
+	{
+		if (m.kind == 3) {
+			stats.missionGeneratedFromBougtShape++;
+			stats.missionGeneratedFromBougtBigShape++;
+		}
+		return m;
+	}
+
+	void load ()
+	{
+		ReviveMission.nextDifficult = DataSaver.GetInt ("reviveNextDifficult", 0);
+		generated = DataSaver.GetInt ("missionsGenerated", 0);
+		for (int i = 0; i < mission.Length; i++) {
+			int kind = DataSaver.GetInt ("missionKind" + i, -1);
+			if (kind < 0) {
+				continue;
+			}
+			int target = DataSaver.GetInt ("missionTarget" + i, 1), reward = DataSaver.GetInt ("missionReward" + i, 0);
+			mission [i] = kind == 4 ? new ReviveMission (target, reward) : new Mission (kind, DataSaver.GetInt ("missionParam" + i, -1), target, reward);
+			mission [i].progress = DataSaver.GetInt ("missionProgress" + i, 0);
+		}
+	}
+
+	public void save ()
+	{
+		DataSaver.SetInt ("reviveNextDifficult", ReviveMission.nextDifficult);
+		DataSaver.SetInt ("missionsGenerated", generated);
+		for (int i = 0; i < mission.Length; i++) {
+			DataSaver.SetInt ("missionKind" + i, mission [i].kind);
+			DataSaver.SetInt ("missionParam" + i, mission [i].param);
+			DataSaver.SetInt ("missionTarget" + i, mission [i].target);
+			DataSaver.SetInt ("missionProgress" + i, mission [i].progress);
+			DataSaver.SetInt ("missionReward" + i, mission [i].reward);
+		}
 	}
 
 	public void sendAllmissions (int kind, int value)
@@ -55,7 +96,7 @@ public class MissionManager
 				missionUpdated |= mission [i].isComplete ();
 			}
 		}
-		if (!stats.showTutorial && mission [0] != null && mission [0].kind == 0 && mission [0].isComplete ()) {
+		if (!stats.showTutorial && mission [0] != null && mission [0].kind == 3 && mission [0].isComplete ()) {
 			stats.showTutorial = true;
 		}
 		draw ();
@@ -88,7 +129,7 @@ public class MissionManager
 			missionHolder [i].reward.Commit ();
 			missionHolder [i].skipButton.SetActive (!mission [i].isComplete ());
 		}
-		bool tutorial = !stats.showTutorial && mission [0] != null && mission [0].kind == 0;
+		bool tutorial = !stats.showTutorial && mission [0] != null && mission [0].kind == 3;
 		tutorialMissionHint.gameObject.SetActive (tutorial);
 		if (tutorial) {
 			tutorialProgress.text = mission [0].progress + "/" + mission [0].target;

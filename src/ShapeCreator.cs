@@ -8,7 +8,7 @@ public class ShapeCreator : MonoBehaviour
 
 	public void preparDraw ()
 	{
-		cost.text = stats.boughtShapeCreator ? string.Empty : buyCoinButton.price (stats.inAppProducts, 9);
+		cost.text = stats.boughtShapeCreator ? string.Empty : buyCoinButton.price (stats.inAppProducts, 9) + (stats.shapeCreatorSave > 0 ? " -" + stats.shapeCreatorSave + "%" : string.Empty);
 		cost.Commit ();
 	}
 

@@ -424,8 +424,8 @@ public partial class StatsManager : MonoBehaviour {
         if (state) {
             gameServicesId = Social.localUser.id;
             GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(leaderboardIds[1], GooglePlayGames.BasicApi.LeaderboardStart.PlayerCentered, 100, GooglePlayGames.BasicApi.LeaderboardCollection.Social, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, loadGPGSLeaderboard);
-            GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(leaderboardIds[1], GooglePlayGames.BasicApi.LeaderboardStart.PlayerCentered, 100, GooglePlayGames.BasicApi.LeaderboardCollection.Social, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, loadGPGSLeaderboard);
-            GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(leaderboardIds[1], GooglePlayGames.BasicApi.LeaderboardStart.PlayerCentered, 100, GooglePlayGames.BasicApi.LeaderboardCollection.Social, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, loadGPGSLeaderboard);
+            GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(leaderboardIds[3], GooglePlayGames.BasicApi.LeaderboardStart.PlayerCentered, 100, GooglePlayGames.BasicApi.LeaderboardCollection.Social, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, loadGPGSLeaderboard);
+            GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(leaderboardIds[4], GooglePlayGames.BasicApi.LeaderboardStart.PlayerCentered, 100, GooglePlayGames.BasicApi.LeaderboardCollection.Social, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, loadGPGSLeaderboard);
 
             trophymanager.loadGPGSachievements();
 

@@ -192,6 +192,7 @@ public partial class StatsManager : MonoBehaviour
 		form.AddField ("score", score);
 		StartCoroutine (sendFBtoDBCo (serverAddress + "?action=1&signature=" + FacebookLeaderboards.getMD5 (score.ToString () + "SIGNATURE_SALT"), form, delegate(object obj) {
 			DataSaver.SetInt (notSendScoreKey, 0);
+			DataSaver.Save ();
 		}, delegate(string error, int notSent) {
 			DataSaver.SetInt (notSendScoreKey, notSent);
 			DataSaver.SetString (notSendScoreTimeKey, DateTime.UtcNow.ToString (new CultureInfo ("it-IT")));
@@ -336,6 +337,31 @@ public partial class StatsManager : MonoBehaviour
 		startMissionUpdate = 0.5f;
 	}
 
+	// On the end screen: the reminders a fall set up, while no dialog is open, and the ticker, which
+	// moves on each time friendTextUpdate runs out; after a fall the friends' scores are asked for again.
+	void Update ()
+	{
+		if (menuManager.activeMenu != MenuManager.menus.endGameMenu) {
+			return;
+		}
+		if (!dialog.gameObject.activeSelf) {
+			if (showMegatoken) {
+				showMegatokenDialog ();
+			} else if (showFBdialog && !fbDialogShowed) {
+				fbDialogShowed = true;
+				showFBConnectDialog (0, string.Empty);
+			}
+		}
+		friendTextUpdate -= Time.deltaTime;
+		if (friendTextUpdate <= 0) {
+			friendTextUpdate = 4f;
+			if (!tickerManager.fbOK) {
+				getFacebookScores ();
+			}
+			reshowTicker ();
+		}
+	}
+
 	// Writes every value Start reads, under the same keys; save also writes the file.
 	public void savePrefs (bool save)
 	{
@@ -424,6 +450,9 @@ public partial class StatsManager : MonoBehaviour
 			DataSaver.SetInt (fallsWithoutBonusBoughtKey + i, fallsWithoutBuyAvalibleBonus [i]);
 		}
 		trophymanager.saveDataForSync ();
+		if (missionManager != null) {
+			missionManager.save ();
+		}
 		for (int i = 0; i < startSizeSee.Length; i++) {
 			DataSaver.SetInt (startSizeSeeKey + i, startSizeSee [i] ? 1 : 0);
 		}

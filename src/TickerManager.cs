@@ -61,17 +61,17 @@ public class TickerManager : MonoBehaviour
 		next = 0;
 	}
 
-	// The other players in turn, Facebook friends first; null when there is none.
+	// The other players in turn, Facebook friends first; null once they have all been shown.
 	public TickerData getNext (int skip)
 	{
 		List<TickerData> others = new List<TickerData> ();
 		others.AddRange (facebookPlayers.FindAll (d => !d.me));
 		int fbCount = others.Count;
 		others.AddRange (gamecenterPlayers.FindAll (d => !d.me));
-		if (others.Count == 0) {
+		int index = next + skip;
+		if (index >= others.Count) {
 			return null;
 		}
-		int index = (next + skip) % others.Count;
 		next = index + 1;
 		lastFB = index < fbCount;
 		return others [index];

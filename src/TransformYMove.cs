@@ -44,16 +44,17 @@ public class TransformYMove : MonoBehaviour
 			return;
 		}
 		t = 0;
+		// A callback runs once.
+		Action done = phase == 1 ? cb : backCB;
 		if (phase == 1) {
 			phase = backDelay >= 0 ? 2 : 0;
-			if (cb != null) {
-				cb ();
-			}
+			cb = null;
 		} else {
 			phase = 0;
-			if (backCB != null) {
-				backCB ();
-			}
+			backCB = null;
+		}
+		if (done != null) {
+			done ();
 		}
 	}
 }

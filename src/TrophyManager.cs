@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using Prime31;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 
 // The trophies earned in runs; they are kept with the save data.
 public class TrophyManager : MonoBehaviour
@@ -30,13 +32,39 @@ public class TrophyManager : MonoBehaviour
 		DataSaver.SetInt ("trophyFatsMegapixel", fatsMegapixel ? 1 : 0);
 	}
 
+	// The player's achievements on Facebook: data [{ achievement: { id } }].
 	public void getFbAchievements ()
 	{
-		Debug.Log ("FB ACHIEVEMENTS: " + earned.Count);
+		Facebook.instance.graphRequest ("me/achievements", delegate(string error, object obj) {
+			Dictionary<string, object> res = obj as Dictionary<string, object>;
+			if (error != null || res == null || !res.ContainsKey ("data") || !(res ["data"] is List<object>)) {
+				return;
+			}
+			foreach (object a in (List<object>)res ["data"]) {
+				Dictionary<string, object> entry = a as Dictionary<string, object>;
+				if (entry != null && entry.ContainsKey ("achievement") && entry ["achievement"] is Dictionary<string, object>) {
+					unlock (((Dictionary<string, object>)entry ["achievement"]) ["id"] + "");
+				}
+			}
+		});
 	}
 
 	public void loadGPGSachievements ()
 	{
-		Debug.Log ("GPGS ACHIEVEMENTS: " + earned.Count);
+		Social.LoadAchievements (delegate(IAchievement[] achievements) {
+			foreach (IAchievement a in achievements) {
+				if (a.completed) {
+					unlock (a.id);
+				}
+			}
+		});
+	}
+
+	// An achievement the service has unlocked is a trophy earned.
+	void unlock (string id)
+	{
+		complete3missions |= id == "complete3missions";
+		fatsMegapixel |= id == "fatsMegapixel";
+		finishRun ();
 	}
 }

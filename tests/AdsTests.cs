@@ -82,8 +82,7 @@ public class AdsTests
 		b.showLabel ();
 		Assert.True (b.coinsNum.text == "+7" && l.localPosition.x == 150 && b.tr.targetXpos == -85 && !k.gameObject.activeSelf);
 		EngineLoop.Run (1);
-		Assert.True (l.localPosition.x == -55 && k.gameObject.activeSelf && k.localPosition.x == -50);
-		Assert.Equal ("backButton", k.GetComponent<TransformYMove> ().cb.Method.Name);
+		Assert.True (l.localPosition.x == -55 && k.gameObject.activeSelf && k.localPosition.x == -50 && k.localPosition.y == -40);
 		s.stats.fbCoinsToClaim = 4;
 		box.SetActive (false);
 		b.hideLabel ();

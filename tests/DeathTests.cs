@@ -135,8 +135,9 @@ public class DeathTests
 		die ();
 		Assert.True (m.showMegatoken && m.lastMegatokenGained == 8000);
 		Assert.Equal ("5", m.tokensNumEndscreen.text);
+		s.menuManager.activeMenu = MenuManager.menus.endGameMenu;
 		EngineLoop.Run (3f);
-		Assert.Equal ("7", m.tokensNumEndscreen.text);
+		Assert.Equal ("7MEGATOKEN", m.tokensNumEndscreen.text + m.dialog.title.text);
 		m.fallStepsAll = 20000;
 		m.missionManager.mission [2] = new ReviveMission (1, 1);
 		die ();
@@ -203,6 +204,12 @@ public class DeathTests
 		go (true);
 		die ();
 		Assert.True (m.showFBdialog);
+		s.menuManager.activeMenu = MenuManager.menus.endGameMenu;
+		EngineLoop.Step ();
+		Assert.Equal ("SIGN IN WITH FACEBOOK", m.dialog.text.text);
+		Play.tap (m.dialog.cancelButton);
+		EngineLoop.Step ();
+		Assert.False (m.dialog.gameObject.activeSelf || m.startMissionUpdate != 0.5f);
 		m.showFBdialog = false;
 		die ();
 		Assert.False (m.showFBdialog);
@@ -210,6 +217,8 @@ public class DeathTests
 		m.missionManager.mission [1].progress = 99;
 		die ();
 		Assert.True (m.showFBdialog);
+		EngineLoop.Step ();
+		Assert.True (m.dialog.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -250,7 +259,7 @@ public class DeathTests
 		m.showMegatoken = true;
 		m.showMegatokenDialog ();
 		Assert.True (m.dialog.title.text == "MEGATOKEN" && m.dialog.menu == MenuManager.menus.megaToken);
-		m.dialog.ok ();
+		Play.tap (m.dialog.okButton);
 		Assert.False (m.showMegatoken || m.startMissionUpdate != 0.25f);
 		m.openURL ("u");
 		Assert.Equal ("u", Application.lastOpenedURL);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -26,12 +27,22 @@ public class FacebookTests
 	{
 		var s = go (false);
 		FacebookAndroid.loginAllowed = true;
+		F.achievements ["0"] = new () { "fatsMegapixel" };
 		FacebookAndroid.login ();
-		EngineLoop.Step ();
+		EngineLoop.Run (0.1f);
 		Assert.True (s.facebookUserId == "0" && s.anyConnectedToFB && DataSaver.GetInt ("fbConnec", 0) == 1 && s.tickerManager.fbOK);
+		Assert.Contains ("fatsMegapixel", s.trophymanager.earned);
+		// Zed starts with a best above his posted score: the answers come once the profile is loaded.
+		s.highPixelScore = 1200;
+		s.savePrefs (true);
+		F.postedScore = 300;
+		F.friendScores ["Ann"] = 2500;
+		F.friendScores ["Bob"] = 700;
+		FacebookAndroid.permissions.Add ("publish_actions");
 		s = Scene.Build (Play.server.address).stats;
-		EngineLoop.Step ();
-		Assert.Equal ("0", s.facebookUserId);
+		EngineLoop.Run (0.1f);
+		Assert.Equal (1200, F.postedScore);
+		Assert.Equal ("Ann I1200 Bob", string.Join (" ", s.tickerManager.facebookPlayers.Select (p => p.me ? p.name + p.score : p.name)));
 	}
 
 	[Fact]
@@ -44,9 +55,11 @@ public class FacebookTests
 		s.facebookUserId = "0";
 		FacebookAndroid.permissions.Add ("publish_actions");
 		s.getFacebookScores ();
+		EngineLoop.Step ();
 		Assert.Equal (50, F.postedScore);
 		F.postedScore = 5;
 		s.getFacebookScores ();
+		EngineLoop.Step ();
 		Assert.Equal (30, F.postedScore);
 		Assert.Equal ("AnnI", t.facebookPlayers [0].name + t.facebookPlayers [1].name);
 		Assert.True (t.facebookPlayers [1].me && t.meFacebookPos == 1 && t.fbOK);
@@ -72,25 +85,26 @@ public class FacebookTests
 		Assert.Equal ("INVITE FRIENDS", s.gamecenterText.text);
 	}
 
+	// After a fall the end screen asks for the friends' scores and shows each player in turn, then the promo box.
 	[Fact]
 	public void TickerAfter ()
 	{
 		var s = go (true);
 		var t = s.tickerManager;
-		t.fbOK = t.gcOK = true;
+		s.init ();
+		s.facebookUserId = "0";
+		F.friendScores ["Ann"] = 2500;
 		s.deathCounter = 1;
-		Assert.False (s.reshowTicker () || s.promoBox.gameObject.activeSelf);
-		t.addFacebookPLayer ("Ann", 9, false);
+		s.updateDeathStats ();
+		Assert.Equal ("INVITE FRIENDS", s.gamecenterText.text);
 		t.addGamecenterWithName (1, false, "Bob");
-		Assert.True (s.reshowTicker ());
-		Assert.Equal ("ANN HAS #9# PIXELS134", s.gamecenterText.text + s.gamecenterTextIco.spriteId);
-		s.reshowTicker ();
-		EngineLoop.Run (1);
+		S.menuManager.activeMenu = MenuManager.menus.endGameMenu;
+		EngineLoop.Run (5);
+		Assert.Equal ("ANN HAS #2500# PIXELS134", s.gamecenterText.text + s.gamecenterTextIco.spriteId);
+		EngineLoop.Run (4);
 		Assert.Equal ("BOB HAS #1# PIXEL118", s.gamecenterText.text + s.gamecenterTextIco.spriteId);
-		t.facebookPlayers.Clear ();
-		t.gamecenterPlayers.Clear ();
-		s.deathCounter = 2;
-		s.reshowTicker ();
+		Assert.False (s.promoBox.gameObject.activeSelf);
+		EngineLoop.Run (4);
 		Assert.True (s.promoBox.gameObject.activeSelf);
 	}
 
@@ -117,10 +131,10 @@ public class FacebookTests
 		var s = go (false);
 		s.shareHighscoreOnFacebook ();
 		Assert.Equal ("SIGN IN WITH FACEBOOK", D);
-		s.dialog.cancel ();
+		Play.tap (s.dialog.cancelButton);
 		Assert.Equal (SH, s.submitFaceBook.messageName);
 		s.shareHighscoreOnFacebook ();
-		s.dialog.ok ();
+		Play.tap (s.dialog.okButton);
 		EngineLoop.Step ();
 		Assert.Equal ("FACEBOOK LOGIN FAILED", D);
 		FacebookAndroid.loginAllowed = FacebookAndroid.publishAllowed = true;

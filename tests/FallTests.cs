@@ -1,3 +1,4 @@
+using System.Linq;
 using AssemblyCSharp;
 using UnityEngine;
 using Xunit;
@@ -170,14 +171,23 @@ public class FallTests
 		MissionManager mm = st.missionManager;
 		Assert.True (mm.tutorialMissionHint.gameObject.activeSelf);
 		Assert.Equal ("0/1", mm.tutorialProgress.text);
-		mm.sendAllmissions (0, 10);
+		Assert.Equal (new[] { 3, 4, 3 }, mm.mission.Select (x => x.kind));
+		Assert.Equal ((2, 2), (st.missionGeneratedFromBougtShape, st.missionGeneratedFromBougtBigShape));
+		mm.sendAllmissions (1, 10);
 		mm.sendAllmissions (4, 0);
 		Assert.Equal ("#1/1#", st.mDescription [1].text);
 		Assert.False (st.showTutorial);
-		mm.sendAllmissions (0, 30);
+		mm.sendAllmissions (3, 5);
 		Assert.True (st.showTutorial);
 		Assert.False (mm.tutorialMissionHint.gameObject.activeSelf);
 		Assert.Equal ("#1/1#", st.mDescription [0].text);
+		ReviveMission.nextDifficult = 2;
+		st.savePrefs (true);
+		StatsManager n = Play.start (Application.persistentDataPath).stats;
+		n.init ();
+		Assert.Equivalent (mm.mission, n.missionManager.mission, true);
+		Assert.IsType<ReviveMission> (n.missionManager.mission [1]);
+		Assert.Equal ((2, 2), (ReviveMission.nextDifficult, n.missionGeneratedFromBougtShape));
 	}
 
 	[Fact]

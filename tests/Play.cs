@@ -43,6 +43,8 @@ public static class Play
 		Facebook.instance.friendNames.Clear ();
 		Facebook.instance.friendScores.Clear ();
 		Facebook.instance.postedScore = -1;
+		Facebook.instance.achievements.Clear ();
+		PlayGamesPlatform.Instance.achievements.Clear ();
 		GoogleIAB.products.Clear ();
 		GoogleIAB.owned.Clear ();
 		GoogleIAB.billingSupported = true;
@@ -54,6 +56,12 @@ public static class Play
 		PlayGamesPlatform.Instance.players.Clear ();
 		PlayGamesPlatform.Instance.scores.Clear ();
 		Debug.errors.Clear ();
+	}
+
+	// A tap on a button of the scene.
+	public static void tap (GameObject b)
+	{
+		b.GetComponent<tk2dButton> ().Tap ();
 	}
 
 	// A new scene on the given folder (a new one when null), started with one frame.

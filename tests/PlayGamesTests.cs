@@ -29,10 +29,17 @@ public class PlayGamesTests
 		P.accountAvailable = true;
 		Assert.False (build ().gameServicesAutenticateResult);
 		DataSaver.SetInt ("TermsOK", 1);
+		DataSaver.SetInt ("maxPaintPixels", 400);
 		DataSaver.Save ();
+		// Alice's best is loaded before the sign-in answers, so it is reported and placed.
+		P.players ["b"] = "Bob";
+		P.players ["c"] = "Carol";
+		P.scores ["LB_RUN_PIXELS"] = new () { { "b", 900 }, { "c", 150 }, { "local", 100 } };
+		P.achievements ["local"] = new () { "complete3missions" };
 		StatsManager s = build ();
 		Assert.True (s.gameServicesAutenticateResult && s.gameServicesId == "local" && !OptionsMenu._instance.playGamesOff.activeSelf);
-		Assert.True (s.tickerManager.gcOK && s.tickerManager.gamecenterPlayers [0].me);
+		Assert.True (s.tickerManager.gcOK && s.trophymanager.complete3missions && P.scores ["LB_RUN_PIXELS"] ["local"] == 400);
+		Assert.Equal ("900 400 150", string.Join (" ", s.tickerManager.gamecenterPlayers.Select (p => p.score)));
 	}
 
 	// Board 1 fills the ticker ("me" when missing) and reports the best; boards 3/4 report bests; a failed load still resorts.
@@ -46,6 +53,8 @@ public class PlayGamesTests
 		P.players ["p"] = "Bob";
 		P.scores ["LB_RUN_PIXELS"] = new Dictionary<string, long> { { "p", 40 }, { "local", 10 } };
 		s.highPixelScore = 25;
+		s.bestCoinInOneFall = 7;
+		s.bestDistanceInOneFall = 41;
 		s.gpgsAutenticate (true);
 		Assert.Equal ("BobPlayer", t.gamecenterPlayers [0].name + t.gamecenterPlayers [1].name);
 		Assert.True (t.gamecenterPlayers [1].me && t.meGamecenterPos == 1 && t.gcOK);
@@ -56,10 +65,6 @@ public class PlayGamesTests
 		Assert.True (t.gcOK && t.meGamecenterPos == 0 && t.gamecenterPlayers [0].score == 50);
 		cb (d ("LB_RUN_PIXELS"));
 		Assert.True (t.gamecenterPlayers [0].name == "me" && t.gamecenterPlayers [0].me);
-		s.bestCoinInOneFall = 7;
-		s.bestDistanceInOneFall = 41;
-		cb (d ("LB_RUN_COINS"));
-		cb (d ("LB_METERS"));
 		Assert.Equal (7, P.scores ["LB_RUN_COINS"] ["local"]);
 		Assert.Equal (10, P.scores ["LB_METERS"] ["local"]);
 	}
@@ -77,10 +82,12 @@ public class PlayGamesTests
 		s.playGameServicesLoginOut ();
 		Assert.Equal ("SIGN IN TO SEE YOUR FRIENDS' SCORES", s.dialog.text.text);
 		s.dialog.ok ();
+		UnityEngine.EngineLoop.Step ();
 		Assert.Equal ("COULD NOT SIGN IN", s.dialog.text.text);
 		P.accountAvailable = true;
 		s.playGameServicesLoginOut ();
 		s.dialog.ok ();
+		UnityEngine.EngineLoop.Step ();
 		Assert.True (s.gameServicesAutenticateResult && o.playGamesOn.activeSelf);
 		s.playGameServicesLoginOut ();
 		Assert.Equal ("SIGN OUT OF GOOGLE+?", s.dialog.text.text);
@@ -99,6 +106,7 @@ public class PlayGamesTests
 		Assert.Empty (P.scores);
 		P.accountAvailable = true;
 		s.playGameServicesLogIn (0, "");
+		UnityEngine.EngineLoop.Step ();
 		MenuManager.TermsOK = false;
 		s.updateDeathStats ();
 		Assert.Empty (P.scores);

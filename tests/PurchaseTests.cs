@@ -61,6 +61,14 @@ public class PurchaseTests
 		prices (m, sku (5, 3), sku (4, 1500000), sku (9, 1000000));
 		Assert.Equal ("3EUR", mm.megatokenMenu.GetComponent<megatokenMenu> ().costs [0].text);
 		Assert.Equal ((25, 75), (m.coinDoublerSave, m.shapeCreatorSave));
+		var c = mm.shapeCreator.GetComponent<ShapeCreator> ();
+		var b = mm.coinShopMenu.GetComponent<BuyCoinMenu> ();
+		c.preparDraw ();
+		b.drawCost ();
+		Assert.Equal ("1500000EUR -25%1000000EUR -75%", b.costs [4].text + c.cost.text);
+		m.gainCoinMultiplier = 2;
+		b.drawCost ();
+		Assert.Equal ("1500000EUR", b.costs [4].text);
 		prices (m, sku (4, 1, "USD"), sku (9, 2, "USD"));
 		Assert.Equal ((0, 0, "1", "2"), (m.coinDoublerSave, m.shapeCreatorSave, m.coinDoublerCost, m.shapeCreatorCost));
 	}

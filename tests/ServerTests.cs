@@ -99,7 +99,9 @@ public class ServerTests
 		Play.start (folder, true);
 		EngineLoop.Run (1);
 		Assert.Contains (1202, Play.server.scores);
-		Assert.Equal (0, DataSaver.GetInt ("notSendScore", 0));
+		Play.start (folder, true);
+		EngineLoop.Run (1);
+		Assert.Single (Play.server.scores, 1202);
 	}
 
 	[Fact]

@@ -108,7 +108,6 @@ public class WallpaperTests
 		T (s, 3).Click ();
 		T (s, 11).Click ();
 		WallpaperButton o = T (s, 3);
-		s.wallpaperMenu.save ();
 		s.stats.savePrefs (true);
 		s = Play.start (f);
 		WallpaperButton t = T (s, 3);

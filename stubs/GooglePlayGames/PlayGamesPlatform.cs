@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plug-in (PlayGamesPlatform, BasicApi): sign-in, players and leaderboards kept in memory.
+// Stand-in for the Google Play Games plug-in (PlayGamesPlatform, BasicApi): sign-in (a frame later), players, leaderboards and achievements kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,10 +14,14 @@ namespace GooglePlayGames {
 		public bool signedIn;
 		public Dictionary<string, string> players = new Dictionary<string, string>();
 		public Dictionary<string, Dictionary<string, long>> scores = new Dictionary<string, Dictionary<string, long>>();
+		// Each player's unlocked achievements, by user id.
+		public Dictionary<string, List<string>> achievements = new Dictionary<string, List<string>>();
 
 		public void Authenticate(Action<bool> callback, bool silent) {
-			signedIn = accountAvailable;
-			if (callback != null) { callback(signedIn); }
+			UnityEngine.EngineLoop.Later(() => {
+				signedIn = accountAvailable;
+				if (callback != null) { callback(signedIn); }
+			});
 		}
 
 		public void SignOut() {

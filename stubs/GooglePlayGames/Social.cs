@@ -30,6 +30,18 @@ namespace UnityEngine {
 			}
 			callback(found.ToArray());
 		}
+
+		public static void LoadAchievements(Action<IAchievement[]> callback) {
+			PlayGamesPlatform p = PlayGamesPlatform.Instance;
+			List<string> unlocked;
+			List<IAchievement> found = new List<IAchievement>();
+			if (p.signedIn && p.achievements.TryGetValue(p.userId, out unlocked)) {
+				foreach (string id in unlocked) {
+					found.Add(new Achievement { id = id, completed = true });
+				}
+			}
+			callback(found.ToArray());
+		}
 	}
 }
 
@@ -42,6 +54,16 @@ namespace UnityEngine.SocialPlatforms {
 	public interface IUserProfile {
 		string id { get; }
 		string userName { get; }
+	}
+
+	public interface IAchievement {
+		string id { get; }
+		bool completed { get; }
+	}
+
+	public class Achievement : IAchievement {
+		public string id { get; set; }
+		public bool completed { get; set; }
 	}
 
 	public interface ILocalUser : IUserProfile {

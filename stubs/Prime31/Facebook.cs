@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Facebook plug-in (Facebook, FacebookAndroid, FacebookManager, P31Error): session, user and scores kept in memory.
+// Stand-in for Prime31's Facebook plug-in (Facebook, FacebookAndroid, FacebookManager, P31Error): session, user, scores and achievements kept in memory; answers come a frame later.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,25 +22,29 @@ namespace Prime31 {
 		public Dictionary<string, string> friendNames = new Dictionary<string, string>();
 		public Dictionary<string, long> friendScores = new Dictionary<string, long>();
 		public int postedScore = -1;
+		// Each player's achievements, by user id.
+		public Dictionary<string, List<string>> achievements = new Dictionary<string, List<string>>();
 
 		public void EnsureSurrogateMonobehaviour(MonoBehaviour mb) {
 			surrogate = mb;
 		}
 
 		public void getScores(string appId, Action<string, object> completionHandler) {
-			if (!FacebookAndroid.sessionValid) {
-				completionHandler("no session", null);
-				return;
-			}
-			List<KeyValuePair<string, long>> all = friendScores.ToList();
-			if (postedScore >= 0) { all.Add(new KeyValuePair<string, long>(userId, postedScore)); }
-			List<object> data = new List<object>();
-			foreach (KeyValuePair<string, long> s in all.OrderByDescending(s => s.Value)) {
-				string name;
-				if (s.Key == userId) { name = userName; } else if (!friendNames.TryGetValue(s.Key, out name)) { name = s.Key; }
-				data.Add(new Dictionary<string, object> { { "user", User(s.Key, name) }, { "score", s.Value } });
-			}
-			completionHandler(null, new Dictionary<string, object> { { "data", data } });
+			EngineLoop.Later(() => {
+				if (!FacebookAndroid.sessionValid) {
+					completionHandler("no session", null);
+					return;
+				}
+				List<KeyValuePair<string, long>> all = friendScores.ToList();
+				if (postedScore >= 0) { all.Add(new KeyValuePair<string, long>(userId, postedScore)); }
+				List<object> data = new List<object>();
+				foreach (KeyValuePair<string, long> s in all.OrderByDescending(s => s.Value)) {
+					string name;
+					if (s.Key == userId) { name = userName; } else if (!friendNames.TryGetValue(s.Key, out name)) { name = s.Key; }
+					data.Add(new Dictionary<string, object> { { "user", User(s.Key, name) }, { "score", s.Value } });
+				}
+				completionHandler(null, new Dictionary<string, object> { { "data", data } });
+			});
 		}
 
 		public void postScoreWithoutAppAcessToken(int score, Action<bool, string> completionHandler) {
@@ -50,11 +54,17 @@ namespace Prime31 {
 		}
 
 		public void graphRequest(string path, Action<string, object> completionHandler) {
-			if (path == "me" && FacebookAndroid.sessionValid) {
-				completionHandler(null, User(userId, userName));
-			} else {
-				completionHandler(FacebookAndroid.sessionValid ? "unknown path" : "no session", null);
-			}
+			EngineLoop.Later(() => {
+				List<string> mine;
+				if (path == "me" && FacebookAndroid.sessionValid) {
+					completionHandler(null, User(userId, userName));
+				} else if (path == "me/achievements" && FacebookAndroid.sessionValid) {
+					achievements.TryGetValue(userId, out mine);
+					completionHandler(null, new Dictionary<string, object> { { "data", (mine ?? new List<string>()).Select(a => (object)new Dictionary<string, object> { { "achievement", new Dictionary<string, object> { { "id", a } } } }).ToList() } });
+				} else {
+					completionHandler(FacebookAndroid.sessionValid ? "unknown path" : "no session", null);
+				}
+			});
 		}
 
 		static Dictionary<string, object> User(string id, string name) {

@@ -55,7 +55,7 @@ namespace UnityEngine {
 					if (r.done) {
 						continue;
 					}
-					if (!r.owner.gameObject.activeInHierarchy) {
+					if (r.owner != null && !r.owner.gameObject.activeInHierarchy) {
 						End(r);
 					} else if (Ready(r)) {
 						Advance(r);
@@ -151,6 +151,18 @@ namespace UnityEngine {
 				y = r.owner.StartCoroutine((IEnumerator)y);
 			}
 			r.wait = y;
+		}
+
+		// A plug-in's answer, given on the next frame as the real plug-ins answer later.
+		internal static void Later(Action answer) {
+			Coroutine c = new Coroutine { routine = next(answer) };
+			routines.Add(c);
+			Advance(c);
+		}
+
+		static IEnumerator next(Action answer) {
+			yield return null;
+			answer();
 		}
 
 		internal static void End(Coroutine r) {
