@@ -89,20 +89,17 @@ namespace Prime31 {
 			return new List<object>(permissions);
 		}
 
-		public static void login() {
-			Facebook.instance.surrogate.StartCoroutine(loginLater());
-		}
-
 		// The session opens or fails a frame later, as the plug-in answers later.
-		static IEnumerator loginLater() {
-			yield return null;
-			if (loginAllowed) {
-				sessionValid = true;
-				if (!permissions.Contains("public_profile")) { permissions.Add("public_profile"); }
-				FacebookManager.sessionOpened();
-			} else {
-				FacebookManager.loginFailed(new P31Error("login failed"));
-			}
+		public static void login() {
+			EngineLoop.Later(() => {
+				if (loginAllowed) {
+					sessionValid = true;
+					if (!permissions.Contains("public_profile")) { permissions.Add("public_profile"); }
+					FacebookManager.sessionOpened();
+				} else {
+					FacebookManager.loginFailed(new P31Error("login failed"));
+				}
+			});
 		}
 
 		public static void reauthorizeWithPublishPermissions(string[] newPermissions) {
