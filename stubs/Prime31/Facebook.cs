@@ -1,6 +1,5 @@
 // Stand-in for Prime31's Facebook plug-in (Facebook, FacebookAndroid, FacebookManager, P31Error): session, user, scores and achievements kept in memory; answers come a frame later.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
