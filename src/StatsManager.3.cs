@@ -36,6 +36,7 @@ public partial class StatsManager : MonoBehaviour
 	public const string controlSetKey = "controlSet";
 	public const string deathCounterKey = "deathCounter";
 	public const string deathsFromBoughtHayKey = "deathsFromBoughtHay";
+	public const string deathsFromBoughtShapeKey = "deathsFromBoughtShape";
 	public const string deathsFromColorBoughtKey = "deathsFromColorBought";
 	public const string fallStepsLast10FallKey = "fallStepsLast10Fall";
 	public const string fallsWithoutBonusBoughtKey = "fallsWithoutBonusBought";
@@ -433,6 +434,7 @@ public partial class StatsManager : MonoBehaviour
 			DataSaver.SetInt ("HatsEquipedWhenPixelwallCompleted" + i, PixelWallMenu.hatsIdWhenWallCompleted [i]);
 			DataSaver.SetInt ("ColorSetWhenPixelwallCompleted" + i, PixelWallMenu.colorIdWhenWallCompleted [i]);
 		}
+		DataSaver.SetInt (deathsFromBoughtShapeKey, deathsFromBoughtShape);
 		DataSaver.SetInt (deathsFromBoughtHayKey, deathsFromLastBoughtHat);
 		DataSaver.SetInt (missionsFromBoughtShapeKey, missionGeneratedFromBougtShape);
 		DataSaver.SetInt (missionsFromBoughtBigShapeKey, missionGeneratedFromBougtBigShape);

@@ -246,7 +246,7 @@ public partial class StatsManager : MonoBehaviour
 			PixelWallMenu.colorIdWhenWallCompleted [i] = DataSaver.GetInt ("ColorSetWhenPixelwallCompleted" + i, -1);
 		}
 		
-		deathsFromBoughtShape = DataSaver.GetInt (deathsFromBoughtHayKey, 0);
+		deathsFromBoughtShape = DataSaver.GetInt (deathsFromBoughtShapeKey, 0);
 		missionGeneratedFromBougtShape = DataSaver.GetInt (missionsFromBoughtShapeKey, 0);
 		missionGeneratedFromBougtBigShape = DataSaver.GetInt (missionsFromBoughtBigShapeKey, 0);
 		

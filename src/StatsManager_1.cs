@@ -94,7 +94,7 @@ public partial class StatsManager : MonoBehaviour
 		}
 		if (coloredPixels > highWeekPixel && anyConnectedToFB && MenuManager.TermsOK)
 		{
-			leaderbordsBG.GetComponent<FacebookLeaderboards>().addMeScore(highWeekPixel);
+			leaderbordsBG.GetComponent<FacebookLeaderboards>().addMeScore(coloredPixels);
 			highWeekPixel = coloredPixels;
 			highWeekPixelTime = DateTime.UtcNow;
 			highScoreInMainMenu.texts[1] = string.Format(Language.Get("BEST_THIS_WEEK"), highWeekPixel);
@@ -194,10 +194,10 @@ public partial class StatsManager : MonoBehaviour
 		deathsFromLastBoughtHat++;
 		deathsFromColorBought++;
 		// This counts falls in which a bonus had an upgrade left and its mission lock already
-		// passed. It uses finishedMissions from before this run's mission check.
+		// reached. It uses finishedMissions from before this run's mission check.
 		for (int k = 0; k < fallsWithoutBuyAvalibleBonus.Length; k++)
 		{
-			if (gridObjectGenerator.allowedBonuses[k] < BonusItem.maxBonusIndividualLevel[k] && BonusItem.missionLock[k, gridObjectGenerator.allowedBonuses[k]] < finishedMissions)
+			if (gridObjectGenerator.allowedBonuses[k] < BonusItem.maxBonusIndividualLevel[k] && BonusItem.missionLock[k, gridObjectGenerator.allowedBonuses[k]] <= finishedMissions)
 			{
 				fallsWithoutBuyAvalibleBonus[k]++;
 			}
@@ -728,14 +728,15 @@ public partial class StatsManager : MonoBehaviour
 
 	public void versionCallbackOK(object obj)
 	{
+		// A reply without the update key counts as a failed check, so queued requests still go out.
+		onlineCheckResult = 3;
 		if (obj is Dictionary<string, object>)
 		{
 			Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
 			if (dictionary.ContainsKey("need-to-update"))
 			{
 				// Only a long value of 0 counts as up to date. Any other value or type opens the
-				// update dialog. If the key is absent, the result stays 0 and non-forced requests
-				// keep waiting.
+				// update dialog.
 				if (dictionary["need-to-update"] is long && (long)dictionary["need-to-update"] == 0)
 				{
 					onlineCheckResult = 1;

@@ -188,6 +188,10 @@ public class burstlyManager : MonoBehaviour {
         caseAdrealyFinished = true;
     }
 
+	private void OnDestroy() {
+		this.unregisterAdrealy ();
+	}
+
 	private void Start() {
 		// Ads stay off until the server configuration sets useAds to "1".
 		this.showAddsAllowdFromServer = false;

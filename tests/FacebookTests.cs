@@ -169,6 +169,7 @@ public class FacebookTests
 		s.anyConnectedToFB = true;
 		s.updateDeathStats ();
 		Assert.Equal (20, s.highWeekPixel);
+		Assert.Equal (20, S.leaderboards.data [S.leaderboards.meIndex].allWeekScore);
 		Assert.Equal (SH, s.submitFaceBook.messageName);
 	}
 

@@ -32,6 +32,8 @@ public class StartTests
 		s.stats.musicSet = 0;
 		s.stats.highWeekPixel = 77;
 		s.stats.highWeekPixelTime = DateTime.UtcNow;
+		s.stats.deathsFromBoughtShape = 2;
+		s.stats.deathsFromLastBoughtHat = 5;
 		PixelWallMenu.hatsIdWhenWallCompleted [2] = 4;
 		s.stats.savePrefs (true);
 		PixelWallMenu.hatsIdWhenWallCompleted [2] = -1;
@@ -40,6 +42,7 @@ public class StartTests
 		Assert.Equal ("BEST: 456", s.stats.highScoreInMainMenu.texts [0]);
 		Assert.Equal (0, s.stats.musicSet);
 		Assert.Equal (77, s.stats.highWeekPixel);
+		Assert.True (s.stats.deathsFromBoughtShape == 2 && s.stats.deathsFromLastBoughtHat == 5);
 		Assert.Equal (4, PixelWallMenu.hatsIdWhenWallCompleted [2]);
 	}
 
