@@ -63,10 +63,10 @@ public class burstlyManager : MonoBehaviour {
 
 	public bool showAddsAllowdFromServer;
     
-    private string adRealyKey = "YOUR_FUSE_APP_KEY";
+    private string fuseAppKey = "YOUR_FUSE_APP_KEY";
         
-    private bool caseAdrealyFinished = true;
-    private bool canShowAdrealy = false;
+    private bool fuseCacheFinished = true;
+    private bool canShowFuse = false;
     private bool started = false;
 
     private string extraParamName = "demoCampaigns";
@@ -119,22 +119,22 @@ public class burstlyManager : MonoBehaviour {
         }
     }
     
-    public void registerAdrealy() {
+    public void registerFuse() {
         FuseSDK.SessionStartReceived += sessionStarted;
         FuseSDK.AdAvailabilityResponse += adAvailabilityResponse;
         FuseSDK.AdWillClose += adWillClose;
-		FuseSDK.GameConfigurationReceived += adrealyGedAppParams;
+		FuseSDK.GameConfigurationReceived += fuseGotAppParams;
         FuseSDK.StartSession();
     }
 
-    public void unregisterAdrealy() {
+    public void unregisterFuse() {
         FuseSDK.SessionStartReceived -= sessionStarted;
         FuseSDK.AdAvailabilityResponse -= adAvailabilityResponse;
         FuseSDK.AdWillClose -= adWillClose;
-        FuseSDK.GameConfigurationReceived -= adrealyGedAppParams;
+        FuseSDK.GameConfigurationReceived -= fuseGotAppParams;
     }
 	
-    private void adrealyGedAppParams() {
+    private void fuseGotAppParams() {
 		string value = FuseSDK.GetGameConfigurationValue("useAds");
 		// Only "1" turns ads on; any other value leaves the current setting.
 		if (value == "1") {
@@ -151,27 +151,27 @@ public class burstlyManager : MonoBehaviour {
 	}
     
     private void sessionStarted() {
-        // While a preload is pending, caseAdrealyFinished stays false so adWillClose won't start
+        // While a preload is pending, fuseCacheFinished stays false so adWillClose won't start
         // another.
-        caseAdrealyFinished = false;
+        fuseCacheFinished = false;
         if (!FuseSDK.IsAdAvailableForZoneID(fuseZone)) {
             FuseSDK.PreloadAdForZoneID(fuseZone);
         } else {
-            canShowAdrealy = true;
-            caseAdrealyFinished = true;
+            canShowFuse = true;
+            fuseCacheFinished = true;
         }
     }
 
     private void adWillClose() {
         // The flood interval counts from when the ad closed.
         lastAdShow = System.DateTime.UtcNow;
-        if(caseAdrealyFinished){
+        if(fuseCacheFinished){
              if (!FuseSDK.IsAdAvailableForZoneID(fuseZone)) {
-                caseAdrealyFinished = false;
+                fuseCacheFinished = false;
                 FuseSDK.PreloadAdForZoneID(fuseZone);
              } else {
-                canShowAdrealy = true;
-                caseAdrealyFinished = true;
+                canShowFuse = true;
+                fuseCacheFinished = true;
              }
         }
     }
@@ -179,23 +179,23 @@ public class burstlyManager : MonoBehaviour {
     private void adAvailabilityResponse(bool isAdAvailable, FuseError hasError) {
         if (hasError == 0) {
             if (isAdAvailable) {
-                canShowAdrealy = true;
+                canShowFuse = true;
             }
         } else {
             Debug.Log("fuse ad error: " + hasError);
         }
         // Any response, even an error, ends the pending state so a later retry can preload.
-        caseAdrealyFinished = true;
+        fuseCacheFinished = true;
     }
 
 	private void OnDestroy() {
-		this.unregisterAdrealy ();
+		this.unregisterFuse ();
 	}
 
 	private void Start() {
 		// Ads stay off until the server configuration sets useAds to "1".
 		this.showAddsAllowdFromServer = false;
-		this.registerAdrealy ();
+		this.registerFuse ();
 		// Widens buttons for languages with longer text.
 		if (Language.CurrentLanguage() == LanguageCode.JA) {
 			tk2dSlicedSprite component = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
@@ -207,49 +207,49 @@ public class burstlyManager : MonoBehaviour {
 			scale.x += 0.1f;
 			component.scale = scale;
 		} else if (Language.CurrentLanguage () == LanguageCode.PT) {
-			tk2dSlicedSprite component2 = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
-			Vector3 scale2 = component2.scale;
-			scale2.x = 1.6f;
-			component2.scale = scale2;
+			tk2dSlicedSprite component = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
+			Vector3 scale = component.scale;
+			scale.x = 1.6f;
+			component.scale = scale;
 			this.topButtonText.scale = new Vector3 (1.7f, 1.7f, 1f);
 			this.topButtonText.Commit ();
-			component2 = this.suppersonicButton.GetComponent<tk2dSlicedSprite> ();
-			scale2 = component2.scale;
-			scale2.x = 1.4f;
-			component2.scale = scale2;
+			component = this.suppersonicButton.GetComponent<tk2dSlicedSprite> ();
+			scale = component.scale;
+			scale.x = 1.4f;
+			component.scale = scale;
 		} else if (Language.CurrentLanguage () == LanguageCode.IT) {
-			tk2dSlicedSprite component3 = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
-			Vector3 scale3 = component3.scale;
-			scale3.x = 1.5f;
-			component3.scale = scale3;
+			tk2dSlicedSprite component = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
+			Vector3 scale = component.scale;
+			scale.x = 1.5f;
+			component.scale = scale;
 			this.topButtonText.scale = new Vector3 (1.3f, 1.3f, 1f);
 			this.topButtonText.Commit ();
-			component3 = this.suppersonicButton.GetComponent<tk2dSlicedSprite> ();
-			scale3 = component3.scale;
-			scale3.x = 1.5f;
-			component3.scale = scale3;
+			component = this.suppersonicButton.GetComponent<tk2dSlicedSprite> ();
+			scale = component.scale;
+			scale.x = 1.5f;
+			component.scale = scale;
 		} else if (Language.CurrentLanguage () == LanguageCode.ES) {
-			tk2dSlicedSprite component4 = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
-			Vector3 scale4 = component4.scale;
-			scale4.x = 1.6f;
-			component4.scale = scale4;
+			tk2dSlicedSprite component = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
+			Vector3 scale = component.scale;
+			scale.x = 1.6f;
+			component.scale = scale;
 			this.topButtonText.scale = new Vector3 (1.5f, 1.5f, 1f);
 			this.topButtonText.Commit ();
-			component4 = this.suppersonicButton.GetComponent<tk2dSlicedSprite> ();
-			scale4 = component4.scale;
-			scale4.x = 1.6f;
-			component4.scale = scale4;
+			component = this.suppersonicButton.GetComponent<tk2dSlicedSprite> ();
+			scale = component.scale;
+			scale.x = 1.6f;
+			component.scale = scale;
 		} else if (Language.CurrentLanguage () == LanguageCode.DE) {
-			tk2dSlicedSprite component5 = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
-			Vector3 scale5 = component5.scale;
-			scale5.x = 1.7f;
-			component5.scale = scale5;
+			tk2dSlicedSprite component = this.suppersonicButtonTop.GetComponent<tk2dSlicedSprite> ();
+			Vector3 scale = component.scale;
+			scale.x = 1.7f;
+			component.scale = scale;
 			this.topButtonText.scale = new Vector3 (1.4f, 1.4f, 1f);
 			this.topButtonText.Commit ();
-			component5 = this.suppersonicButton.GetComponent<tk2dSlicedSprite> ();
-			scale5 = component5.scale;
-			scale5.x = 1.8f;
-			component5.scale = scale5;
+			component = this.suppersonicButton.GetComponent<tk2dSlicedSprite> ();
+			scale = component.scale;
+			scale.x = 1.8f;
+			component.scale = scale;
 		}
 	}
 
@@ -259,11 +259,11 @@ public class burstlyManager : MonoBehaviour {
 
 	public void showEndLEvel(float s, bool b) {
 		// Requires no ad purchase, floodSec elapsed since the last ad, and server permission.
-		if (!stats.buyNoOffer && this.lastAdShow.AddSeconds((double)floodSec) < System.DateTime.UtcNow && this.showAddsAllowdFromServer) {
-            if (this.canShowAdrealy) {
+		if (!stats.buyNoOffer && this.lastAdShow.AddSeconds(floodSec) < System.DateTime.UtcNow && this.showAddsAllowdFromServer) {
+            if (this.canShowFuse) {
 				// Clears availability before showing so one cached ad plays only once.
 				this.lastAdShow = System.DateTime.UtcNow;
-				canShowAdrealy = false;
+				canShowFuse = false;
 				FuseSDK.ShowAdForZoneID(fuseZone, null);
             } else {
 				// Triggers a preload through adWillClose but restores lastAdShow, because

@@ -60,7 +60,7 @@ public class AdsTests
 		Assert.Equal (1, FuseSDK.adsShown);
 		Assert.True (FuseSDK.IsAdAvailableForZoneID ("Default"));
 		b.floodSec = 0;
-		b.unregisterAdrealy ();
+		b.unregisterFuse ();
 		FuseSDK.gameConfiguration ["interstitialFloodControl"] = "99";
 		FuseSDK.StartSession ();
 		b.showEndLEvel (0, false);
