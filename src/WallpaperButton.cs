@@ -74,20 +74,8 @@ public class WallpaperButton : MonoBehaviour
 				// Keys are built as prefix + id + suffix + index, e.g. id 3, index 2 gives
 				// "WallpaperGeneratedAndSaved3px2". save must use the same scheme or layouts are
 				// lost.
-				posX[i] = DataSaver.GetFloat(string.Concat(new object[]
-				{
-					wallpaperGeneratedKey,
-					id,
-					"px",
-					i
-				}), float.MinValue);
-				posY[i] = DataSaver.GetFloat(string.Concat(new object[]
-				{
-					wallpaperGeneratedKey,
-					id,
-					"py",
-					i
-				}), float.MinValue);
+				posX[i] = DataSaver.GetFloat(wallpaperGeneratedKey + id + "px" + i, float.MinValue);
+				posY[i] = DataSaver.GetFloat(wallpaperGeneratedKey + id + "py" + i, float.MinValue);
 			}
 			for (int j = 0; j < shapeIDs.Length; j++)
 			{
@@ -96,20 +84,8 @@ public class WallpaperButton : MonoBehaviour
 			}
 			for (int k = 0; k < posXw.Length; k++)
 			{
-				posXw[k] = DataSaver.GetFloat(string.Concat(new object[]
-				{
-					wallpaperGeneratedKey,
-					id,
-					"pxW",
-					k
-				}), float.MinValue);
-				posYw[k] = DataSaver.GetFloat(string.Concat(new object[]
-				{
-					wallpaperGeneratedKey,
-					id,
-					"pyW",
-					k
-				}), float.MinValue);
+				posXw[k] = DataSaver.GetFloat(wallpaperGeneratedKey + id + "pxW" + k, float.MinValue);
+				posYw[k] = DataSaver.GetFloat(wallpaperGeneratedKey + id + "pyW" + k, float.MinValue);
 			}
 		}
 	}
@@ -120,25 +96,13 @@ public class WallpaperButton : MonoBehaviour
 	/// </summary>
 	public void save()
 	{
-		DataSaver.SetInt(wallpaperGeneratedKey + id, (!generated) ? 0 : 1);
+		DataSaver.SetInt(wallpaperGeneratedKey + id, generated ? 1 : 0);
 		if (id != PixelWallMenu.limitToPassLevel.Length)
 		{
 			for (int i = 0; i < posX.Length; i++)
 			{
-				DataSaver.SetFloat(string.Concat(new object[]
-				{
-					wallpaperGeneratedKey,
-					id,
-					"px",
-					i
-				}), posX[i]);
-				DataSaver.SetFloat(string.Concat(new object[]
-				{
-					wallpaperGeneratedKey,
-					id,
-					"py",
-					i
-				}), posY[i]);
+				DataSaver.SetFloat(wallpaperGeneratedKey + id + "px" + i, posX[i]);
+				DataSaver.SetFloat(wallpaperGeneratedKey + id + "py" + i, posY[i]);
 			}
 			for (int j = 0; j < shapeIDs.Length; j++)
 			{
@@ -146,20 +110,8 @@ public class WallpaperButton : MonoBehaviour
 			}
 			for (int k = 0; k < posXw.Length; k++)
 			{
-				DataSaver.SetFloat(string.Concat(new object[]
-				{
-					wallpaperGeneratedKey,
-					id,
-					"pxW",
-					k
-				}), posXw[k]);
-				DataSaver.SetFloat(string.Concat(new object[]
-				{
-					wallpaperGeneratedKey,
-					id,
-					"pyW",
-					k
-				}), posYw[k]);
+				DataSaver.SetFloat(wallpaperGeneratedKey + id + "pxW" + k, posXw[k]);
+				DataSaver.SetFloat(wallpaperGeneratedKey + id + "pyW" + k, posYw[k]);
 			}
 		}
 	}
@@ -177,21 +129,21 @@ public class WallpaperButton : MonoBehaviour
 			return pixelWall.completedLevels > id;
 		}
 		// Negative ids map to colour ids: -1 gives 0, -2 gives 1.
-		int num = -1 - id;
+		int colorId = -1 - id;
 		// Falls back to the last child checked if no colorId matches; needs at least one child or
 		// GetChild(0) throws.
-		CollectibleItem component = holderInCollectibleMenu.GetChild(0).GetComponent<CollectibleItem>();
+		CollectibleItem item = holderInCollectibleMenu.GetChild(0).GetComponent<CollectibleItem>();
 		for (int i = 0; i < holderInCollectibleMenu.childCount; i++)
 		{
-			component = holderInCollectibleMenu.GetChild(i).GetComponent<CollectibleItem>();
-			if (component.colorId == num)
+			item = holderInCollectibleMenu.GetChild(i).GetComponent<CollectibleItem>();
+			if (item.colorId == colorId)
 			{
 				break;
 			}
 		}
 		// Refreshes the item's state before collected is read.
-		component.preparDraw();
-		return component.collected;
+		item.preparDraw();
+		return item.collected;
 	}
 
 	public void preparDraw()
@@ -234,39 +186,39 @@ public class WallpaperButton : MonoBehaviour
 	{
 		player.gameObject.SetActive(false);
 		hat.gameObject.SetActive(false);
-		int num = -1 - id;
-		CollectibleItem component = holderInCollectibleMenu.GetChild(0).GetComponent<CollectibleItem>();
+		int colorId = -1 - id;
+		CollectibleItem item = holderInCollectibleMenu.GetChild(0).GetComponent<CollectibleItem>();
 		for (int i = 0; i < holderInCollectibleMenu.childCount; i++)
 		{
-			component = holderInCollectibleMenu.GetChild(i).GetComponent<CollectibleItem>();
-			if (component.colorId == num)
+			item = holderInCollectibleMenu.GetChild(i).GetComponent<CollectibleItem>();
+			if (item.colorId == colorId)
 			{
 				break;
 			}
 		}
-		component.preparDraw();
+		item.preparDraw();
 		// Builds 95 gem copies once, 1 of gem plus 94 of its first child, so later calls reuse
 		// them; the check stops repeated growth.
 		if (gem.childCount < 95)
 		{
 			for (int j = 1; j < 96; j++)
 			{
-				Transform transform;
+				Transform copy;
 				if (j == 1)
 				{
-					transform = UnityEngine.Object.Instantiate<Transform>(gem);
+					copy = UnityEngine.Object.Instantiate<Transform>(gem);
 				}
 				else
 				{
-					transform = UnityEngine.Object.Instantiate<Transform>(gem.GetChild(0));
+					copy = UnityEngine.Object.Instantiate<Transform>(gem.GetChild(0));
 				}
-				transform.parent = gem;
+				copy.parent = gem;
 			}
 		}
-		nameText.text = Language.Get("COLLECTIBLE_" + num);
-		if (component.collected)
+		nameText.text = Language.Get("COLLECTIBLE_" + colorId);
+		if (item.collected)
 		{
-			bg.color = ColorManager.sets[num].oddColor;
+			bg.color = ColorManager.sets[colorId].oddColor;
 			GetComponent<tk2dButton>().enabled = true;
 			questionMark.SetActive(false);
 			img.SetActive(true);
@@ -275,45 +227,45 @@ public class WallpaperButton : MonoBehaviour
 			newLabel.SetActive(!generated);
 			// Copies the collectible's gem layout at half scale; slot 0 is the gem root itself,
 			// slot k uses child k-1.
-			for (int k = 0; k < CollectibleItem.GEMLIMIT[component.colorId]; k++)
+			for (int k = 0; k < CollectibleItem.GEMLIMIT[item.colorId]; k++)
 			{
-				Transform transform2;
+				Transform slot;
 				Transform child;
 				if (k == 0)
 				{
-					transform2 = gem;
-					child = component.gem.transform;
+					slot = gem;
+					child = item.gem.transform;
 					// Colour 8 gets no -2 horizontal shift; all others move 2 left and 10 down.
-					transform2.localPosition = child.localPosition * 0.5f + new Vector3((num != 8) ? -2f : 0f, -10f, 0f);
+					slot.localPosition = child.localPosition * 0.5f + new Vector3((colorId != 8) ? -2f : 0f, -10f, 0f);
 				}
 				else
 				{
-					transform2 = gem.GetChild(k - 1);
-					child = component.gem.transform.GetChild(k - 1);
-					transform2.gameObject.SetActive(true);
-					transform2.localPosition = child.localPosition * 0.5f;
+					slot = gem.GetChild(k - 1);
+					child = item.gem.transform.GetChild(k - 1);
+					slot.gameObject.SetActive(true);
+					slot.localPosition = child.localPosition * 0.5f;
 				}
 				// Fully transparent gems keep their colour; light colours become translucent
 				// white, the even colour becomes white, anything else black.
 				if (child.GetComponent<tk2dSprite>().color.a == 0f)
 				{
-					transform2.GetComponent<tk2dSprite>().color = child.GetComponent<tk2dSprite>().color;
+					slot.GetComponent<tk2dSprite>().color = child.GetComponent<tk2dSprite>().color;
 				}
-				else if (child.GetComponent<tk2dSprite>().color == Color.white || child.GetComponent<tk2dSprite>().color == ColorManager.sets[num].oddColor)
+				else if (child.GetComponent<tk2dSprite>().color == Color.white || child.GetComponent<tk2dSprite>().color == ColorManager.sets[colorId].oddColor)
 				{
-					transform2.GetComponent<tk2dSprite>().color = ColorManager.whitetransparent;
+					slot.GetComponent<tk2dSprite>().color = ColorManager.whitetransparent;
 				}
-				else if (child.GetComponent<tk2dSprite>().color == ColorManager.whitetransparent || child.GetComponent<tk2dSprite>().color == ColorManager.sets[num].evenColor)
+				else if (child.GetComponent<tk2dSprite>().color == ColorManager.whitetransparent || child.GetComponent<tk2dSprite>().color == ColorManager.sets[colorId].evenColor)
 				{
-					transform2.GetComponent<tk2dSprite>().color = Color.white;
+					slot.GetComponent<tk2dSprite>().color = Color.white;
 				}
 				else
 				{
-					transform2.GetComponent<tk2dSprite>().color = Color.black;
+					slot.GetComponent<tk2dSprite>().color = Color.black;
 				}
 			}
 			// Hides the leftover copies beyond this colour's gem limit, up to child 94.
-			for (int l = CollectibleItem.GEMLIMIT[component.colorId]; l < 96; l++)
+			for (int l = CollectibleItem.GEMLIMIT[item.colorId]; l < 96; l++)
 			{
 				gem.GetChild(l - 1).gameObject.SetActive(false);
 			}
@@ -338,7 +290,7 @@ public class WallpaperButton : MonoBehaviour
 			}
 			else
 			{
-				condition.text = string.Format(Language.Get("WALLPAPER_MENU_COLLECT"), Language.Get("COLLECTIBLE_" + num));
+				condition.text = string.Format(Language.Get("WALLPAPER_MENU_COLLECT"), Language.Get("COLLECTIBLE_" + colorId));
 				condition.Commit();
 			}
 			nameText.color = new Color(0.6f, 0.6f, 0.6f);

@@ -59,10 +59,10 @@ public class WallpaperMenu : MonoBehaviour
 	private void init()
 	{
 		// Column spacing; wider screens use 174 and shift the template left 24.
-		float num = 150f;
+		float columnSpacing = 150f;
 		if (this.transform.parent.GetComponent<tk2dCamera>().ScaledResolution.x > 650f)
 		{
-			num = 174f;
+			columnSpacing = 174f;
 			this.button.transform.Translate(-24f, 0f, 0f);
 		}
 		else
@@ -93,7 +93,7 @@ public class WallpaperMenu : MonoBehaviour
 			}
 			else
 			{
-				transform.Translate(2f * num, -(i / 2) * 290f, 0f);
+				transform.Translate(2f * columnSpacing, -(i / 2) * 290f, 0f);
 				this.buttons[i].id = -(i + 1) / 2;
 			}
 			this.buttons[i].init();
