@@ -14,7 +14,7 @@ public partial class StatsManager : MonoBehaviour
 	/// </summary>
 	public bool updateDeathStats()
 	{
-		((!leaderbordsBG.GetComponent<FacebookLeaderboards>().connectButton) ? null : leaderbordsBG.GetComponent<FacebookLeaderboards>().connectButton.gameObject).SetActive(!FacebookAndroid.isSessionValid() && MenuManager.TermsOK);
+		leaderbordsBG.GetComponent<FacebookLeaderboards>().connectButton.gameObject.SetActive(!FacebookAndroid.isSessionValid() && MenuManager.TermsOK);
 		missionManager.missionUpdated = false;
 		hats.putBack();
 		leaderbordsBG.GetComponent<FacebookLeaderboards>().someError = false;
@@ -45,7 +45,7 @@ public partial class StatsManager : MonoBehaviour
 			leaderbordsBG.GetComponent<FacebookLeaderboards>().addMeScore(coloredPixels);
 			newHighScore = true;
 			highPixelScore = coloredPixels;
-			((!highScoreInHighScoreMenu) ? null : highScoreInHighScoreMenu.GetComponent(typeof(AplhaBlick)) as AplhaBlick).stopBlick();
+			highScoreInHighScoreMenu.GetComponent<AplhaBlick>().stopBlick();
 			highScoreInHighScoreMenu.reset();
 			highScoreInHighScoreMenu.blocked = true;
 			highScoreInHighScoreMenu.val = highPixelScore;
@@ -58,9 +58,9 @@ public partial class StatsManager : MonoBehaviour
 			if (MenuManager.TermsOK)
 			{
 				tryShareHighscoreOnFacebook();
-				((!twitterButton) ? null : twitterButton.gameObject).SetActive(false);
+				twitterButton.gameObject.SetActive(false);
 			}
-			((!twitterButton) ? null : twitterButton.gameObject).SetActive(false);
+			twitterButton.gameObject.SetActive(false);
 		}
 		// This is the start of the current weekly leaderboard period. When the stored reset time
 		// plus resetAfter sums to DateTime.MinValue, the start is the most recent Wednesday 08:00
@@ -102,14 +102,14 @@ public partial class StatsManager : MonoBehaviour
 			highScoreInMainMenu.startBlick();
 			if (!newHighScore)
 			{
-				((!highScoreInHighScoreMenu) ? null : highScoreInHighScoreMenu.GetComponent(typeof(AplhaBlick)) as AplhaBlick).stopBlick();
+				highScoreInHighScoreMenu.GetComponent<AplhaBlick>().stopBlick();
 				highScoreInHighScoreMenu.reset();
 				highScoreInHighScoreMenu.blocked = true;
 				highScoreInHighScoreMenu.val = highWeekPixel;
 				submitFaceBook.messageName = "shareHighscoreOnFacebook";
 				twitterButton.GetComponent<tk2dButton>().enabled = true;
 				twitterButton.color = Color.white;
-				((!twitterButton) ? null : twitterButton.gameObject).SetActive(false);
+				twitterButton.gameObject.SetActive(false);
 			}
 			newHighScore = true;
 		}
@@ -143,8 +143,8 @@ public partial class StatsManager : MonoBehaviour
 		{
 			if (PixelWallMenu.limitToPassLevel[i] >= allColoretPixels - coloredPixels)
 			{
-				float levelRange = (float)PixelWallMenu.limitToPassLevel[i] - (float)((i == 0) ? i : PixelWallMenu.limitToPassLevel[i - 1]);
-				float levelProgress = (float)(allColoretPixels - coloredPixels) - (float)((i == 0) ? i : PixelWallMenu.limitToPassLevel[i - 1]);
+				float levelRange = PixelWallMenu.limitToPassLevel[i] - ((i == 0) ? i : PixelWallMenu.limitToPassLevel[i - 1]);
+				float levelProgress = (allColoretPixels - coloredPixels) - ((i == 0) ? i : PixelWallMenu.limitToPassLevel[i - 1]);
 				Filler.setFill(levelProgress / levelRange, i);
 				int wallNumber = i + 1;
 				if (wallNumber > PixelWallMenu.limitToPassLevel.Length)
@@ -163,8 +163,8 @@ public partial class StatsManager : MonoBehaviour
 		{
 			if (PixelWallMenu.limitToPassLevel[j] >= allColoretPixels)
 			{
-				float newLevelRange = (float)PixelWallMenu.limitToPassLevel[j] - (float)((j == 0) ? j : PixelWallMenu.limitToPassLevel[j - 1]);
-				float newLevelProgress = (float)allColoretPixels - (float)((j == 0) ? j : PixelWallMenu.limitToPassLevel[j - 1]);
+				float newLevelRange = PixelWallMenu.limitToPassLevel[j] - ((j == 0) ? j : PixelWallMenu.limitToPassLevel[j - 1]);
+				float newLevelProgress = allColoretPixels - ((j == 0) ? j : PixelWallMenu.limitToPassLevel[j - 1]);
 				Filler.startFillAnim(newLevelProgress / newLevelRange, j);
 				initPixelWallunlock = j != startLevel;
 				targetLevel = j;
@@ -230,7 +230,7 @@ public partial class StatsManager : MonoBehaviour
 		if (fallSteps >= 250 * linesToMeter)
 		{
 			distanceCoinInEndMenu.gameObject.SetActive(true);
-			int distanceCoins = Mathf.FloorToInt((float)fallSteps / (250f * (float)linesToMeter));
+			int distanceCoins = Mathf.FloorToInt(fallSteps / (250f * linesToMeter));
 			addCoin(distanceCoins * gainCoinMultiplier);
 			distanceCoinText.text = distanceCoins.ToString("+ #");
 			distanceCoinText.Commit();
@@ -245,8 +245,8 @@ public partial class StatsManager : MonoBehaviour
 			distanceCoinInEndMenu.startMove(76f, 0f, -29f, 0.5f, 1.5f, 2f + coinDelay);
 			if (gainCoinMultiplier > 1)
 			{
-				distanceCoinInEndMenu.cb = (Action)Delegate.Combine(distanceCoinInEndMenu.cb, new Action(distanceCoinText.transform.FindChild("doubleIco").GetComponent<blickShower>().show));
-				distanceCoinInEndMenu.backCB = new Action(distanceCoinText.transform.FindChild("doubleIco").GetComponent<blickShower>().hide);
+				distanceCoinInEndMenu.cb += distanceCoinText.transform.FindChild("doubleIco").GetComponent<blickShower>().show;
+				distanceCoinInEndMenu.backCB = distanceCoinText.transform.FindChild("doubleIco").GetComponent<blickShower>().hide;
 			}
 			distanceCoinInEndMenu.GetComponent<tk2dSprite>().color = ColorManager.coloredColor[1, 1];
 		}
@@ -330,13 +330,13 @@ public partial class StatsManager : MonoBehaviour
 		megapixelDialogShow = (runsWithoutMegapixel >= 3 && megapixelAtAll < 1) || (runsWithoutMegapixel >= 5 && megapixelAtAll < 10 && megapixelAtAll > 1);
 		if (gameServicesAutenticateResult && MenuManager.TermsOK)
 		{
-			Social.ReportScore((long)allColoretPixels, leaderboardIds[0], loadScoresOK);
-			Social.ReportScore((long)coloredPixels, leaderboardIds[1], loadScoresOK);
+			Social.ReportScore(allColoretPixels, leaderboardIds[0], loadScoresOK);
+			Social.ReportScore(coloredPixels, leaderboardIds[1], loadScoresOK);
 			// Coins bought with money are left out of this leaderboard.
-			Social.ReportScore((long)(allGainedCoins - boughtCoins), leaderboardIds[2], loadScoresOK);
-			Social.ReportScore((long)coinsInRun, leaderboardIds[3], loadScoresOK);
-			Social.ReportScore((long)Mathf.FloorToInt(fallSteps / linesToMeter), leaderboardIds[4], loadScoresOK);
-			Social.ReportScore((long)deathCounter, leaderboardIds[5], loadScoresOK);
+			Social.ReportScore(allGainedCoins - boughtCoins, leaderboardIds[2], loadScoresOK);
+			Social.ReportScore(coinsInRun, leaderboardIds[3], loadScoresOK);
+			Social.ReportScore(Mathf.FloorToInt(fallSteps / linesToMeter), leaderboardIds[4], loadScoresOK);
+			Social.ReportScore(deathCounter, leaderboardIds[5], loadScoresOK);
 			PlayGamesPlatform.Instance.LoadScores(leaderboardIds[1], LeaderboardStart.PlayerCentered, 100, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, loadGPGSLeaderboard);
 		}
 		else
@@ -364,7 +364,7 @@ public partial class StatsManager : MonoBehaviour
 		missionManager.checkAllMissions();
 		if (gameServicesAutenticateResult && MenuManager.TermsOK)
 		{
-			Social.ReportScore((long)finishedMissions, leaderboardIds[6], loadScoresOK);
+			Social.ReportScore(finishedMissions, leaderboardIds[6], loadScoresOK);
 		}
 		updateShopCounter();
 		// Once set, this stays true.
@@ -384,7 +384,7 @@ public partial class StatsManager : MonoBehaviour
 					bonusUnlocked = bonusIndex;
 					promoBox.initBonus(bonusIndex);
 					promoBox.repeatShow = true;
-					((!gamecenterText) ? null : gamecenterText.gameObject).SetActive(false);
+					gamecenterText.gameObject.SetActive(false);
 					break;
 				}
 			}
@@ -395,7 +395,7 @@ public partial class StatsManager : MonoBehaviour
 			{
 				hatsUnlocked = hatIndex;
 				promoBox.initHat(hatIndex);
-				((!gamecenterText) ? null : gamecenterText.gameObject).SetActive(false);
+				gamecenterText.gameObject.SetActive(false);
 				promoBox.repeatShow = true;
 				promoBox.isHat = hatIndex;
 				break;
@@ -419,7 +419,7 @@ public partial class StatsManager : MonoBehaviour
 		if (shapesUnlocked > 0)
 		{
 			promoBox.initShape(shapesUnlockedId);
-			((!gamecenterText) ? null : gamecenterText.gameObject).SetActive(false);
+			gamecenterText.gameObject.SetActive(false);
 			promoBox.repeatShow = true;
 			promoBox.shape = true;
 		}
@@ -433,7 +433,7 @@ public partial class StatsManager : MonoBehaviour
 			{
 				colorUnlocked = colorIndex;
 				promoBox.initWorld(colorIndex);
-				((!gamecenterText) ? null : gamecenterText.gameObject).SetActive(false);
+				gamecenterText.gameObject.SetActive(false);
 				promoBox.repeatShow = true;
 				break;
 			}

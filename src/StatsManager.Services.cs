@@ -13,19 +13,19 @@ public partial class StatsManager : MonoBehaviour {
                 if (!(obj is Dictionary<string, object>)) { return; }
                 tickerManager.facebookPlayers.Clear();
                 tickerManager.meFacebookPos = 0;
-                Dictionary<string, object> reppo = (Dictionary<string, object>)obj;
-                if (reppo.ContainsKey("data")) {
-                    if (!(reppo["data"] is List<object>)) { return; }
-                    List<object> datas = (List<object>)reppo["data"];
+                Dictionary<string, object> response = (Dictionary<string, object>)obj;
+                if (response.ContainsKey("data")) {
+                    if (!(response["data"] is List<object>)) { return; }
+                    List<object> datas = (List<object>)response["data"];
                     foreach (object data in datas) {
                         if (!(data is Dictionary<string, object>)) { continue; }
-                        Dictionary<string, object> data2 = (Dictionary<string, object>)data;
+                        Dictionary<string, object> scoreData = (Dictionary<string, object>)data;
                         string fbId = string.Empty;
                         string fbName = string.Empty;
 
-                        if (data2.ContainsKey("user")) {
-                            if (!(data2["user"] is Dictionary<string, object>)) { continue; }
-                            Dictionary<string, object> scoreUser = (Dictionary<string, object>)data2["user"];
+                        if (scoreData.ContainsKey("user")) {
+                            if (!(scoreData["user"] is Dictionary<string, object>)) { continue; }
+                            Dictionary<string, object> scoreUser = (Dictionary<string, object>)scoreData["user"];
                             if (scoreUser.ContainsKey("name")) {
                                 fbName = scoreUser["name"].ToString();
                             }
@@ -35,21 +35,21 @@ public partial class StatsManager : MonoBehaviour {
                         }
 
                         if (fbId != facebookUserId) {
-                            if (data2.ContainsKey("score") && data2["score"] is long) {
-                                long scr = (long)data2["score"];
+                            if (scoreData.ContainsKey("score") && scoreData["score"] is long) {
+                                long scr = (long)scoreData["score"];
                                 tickerManager.addFacebookPLayer(fbName, (int)scr, false);
                             }
                         } else {
-                            if (data2.ContainsKey("score")) {
+                            if (scoreData.ContainsKey("score")) {
                                 long myScore = 0;
-                                if (data2["score"] is long) {
-                                    myScore = (long)data2["score"];
+                                if (scoreData["score"] is long) {
+                                    myScore = (long)scoreData["score"];
                                 }
                                 tickerManager.addFacebookPLayer("I", (int)myScore, true);
                                 if (myScore < highPixelScore) {
                                     if (FacebookAndroid.isSessionValid()) {
-                                        List<object> permappo = FacebookAndroid.getSessionPermissions();
-                                        if (permappo.Contains("publish_actions")) {
+                                        List<object> permissions = FacebookAndroid.getSessionPermissions();
+                                        if (permissions.Contains("publish_actions")) {
                                             Facebook.instance.postScoreWithoutAppAcessToken(highPixelScore, (ok, str2) => {
 
 
@@ -482,9 +482,9 @@ public partial class StatsManager : MonoBehaviour {
                     UnityEngine.Social.ReportScore(bestCoinInOneFall, leaderboardIds[3], loadScoresOK);
                 }
             } else if (obj.Id == leaderboardIds[4]) {
-                int iii = Mathf.FloorToInt((float)(bestDistanceInOneFall / linesToMeter));
-                if (obj.PlayerScore.value < iii) {
-                    UnityEngine.Social.ReportScore(iii, leaderboardIds[4], loadScoresOK);
+                int bestMeters = Mathf.FloorToInt(bestDistanceInOneFall / linesToMeter);
+                if (obj.PlayerScore.value < bestMeters) {
+                    UnityEngine.Social.ReportScore(bestMeters, leaderboardIds[4], loadScoresOK);
                 }
             }
         } else {

@@ -111,34 +111,34 @@ public partial class StatsManager : MonoBehaviour
 		}
 		
 		
-		DateTime tmpTime;
-		TimeSpan tmpTimeSpan;
+		DateTime resetTime;
+		TimeSpan sinceReset;
 
-		if (DateTime.TryParse(DataSaver.GetString(resetTimeKey, string.Empty), culture, DateTimeStyles.None, out tmpTime))
+		if (DateTime.TryParse(DataSaver.GetString(resetTimeKey, string.Empty), culture, DateTimeStyles.None, out resetTime))
         {
         	
 			// A stored MinValue means no reset time was ever set, so the computed weekly schedule
 			// is used instead.
-			if (tmpTime > DateTime.MinValue)
+			if (resetTime > DateTime.MinValue)
 			{
-				if (tmpTime < DateTime.UtcNow)
+				if (resetTime < DateTime.UtcNow)
 				{
-					tmpTimeSpan = DateTime.UtcNow - tmpTime;
+					sinceReset = DateTime.UtcNow - resetTime;
 					
 					// Snaps to the newest whole-week boundary counted from the stored reset time.
 					// Stored Monday 10:00 and now 17 days later gives 2 whole weeks, so the start
 					// is 14 days on and the next reset 21 days on.
-					lastWeekStart = tmpTime.AddDays((int)(tmpTimeSpan.TotalDays / 7) * 7);
-					tmpTime = lastWeekStart.AddDays(7);
+					lastWeekStart = resetTime.AddDays((int)(sinceReset.TotalDays / 7) * 7);
+					resetTime = lastWeekStart.AddDays(7);
 				}
 				else
 				{
 					// The stored reset is still ahead, so the current week began seven days before
 					// it.
-					lastWeekStart = tmpTime.AddDays (-7);
+					lastWeekStart = resetTime.AddDays (-7);
 				}
 				
-				leaderbordsBG.GetComponent<FacebookLeaderboards> ().when = tmpTime;
+				leaderbordsBG.GetComponent<FacebookLeaderboards> ().when = resetTime;
 				leaderbordsBG.GetComponent<FacebookLeaderboards> ().resetAfter = 0;
 			} else
 			{
@@ -331,18 +331,18 @@ public partial class StatsManager : MonoBehaviour
 		}
 		
 		// Extra screen height above 960 units is split by four to push the menu texts down. For
-		// 1136 that gives sob 44 and ttttt 88, so the offset is max(45, 66) = 66.
-		float sob = Mathf.Floor ((menuManager.gameManager.cam.ScaledResolution.y - 960f) / 4f);
-		float ttttt = sob * 2f;
+		// 1136 that gives offset 44 and doubleOffset 88, so the offset is max(45, 66) = 66.
+		float offset = Mathf.Floor ((menuManager.gameManager.cam.ScaledResolution.y - 960f) / 4f);
+		float doubleOffset = offset * 2f;
 		
-		if (ttttt > 30) {
-			float aaaaa = Mathf.Max (45f, Mathf.Floor(sob * 1.5f));
+		if (doubleOffset > 30) {
+			float raisedOffset = Mathf.Max (45f, Mathf.Floor(offset * 1.5f));
 			
-			gamecenterText.transform.Translate (0, aaaaa, 0);
-			promoBox.transform.Translate (0, aaaaa, 0);
+			gamecenterText.transform.Translate (0, raisedOffset, 0);
+			promoBox.transform.Translate (0, raisedOffset, 0);
 		} else {
-			gamecenterText.transform.Translate (0, sob, 0);
-			promoBox.transform.Translate (0, sob, 0);
+			gamecenterText.transform.Translate (0, offset, 0);
+			promoBox.transform.Translate (0, offset, 0);
 		}
 		
 		missionAnimBG.scale = menuManager.gameManager.cam.ScaledResolution / 10f;
@@ -396,7 +396,7 @@ public partial class StatsManager : MonoBehaviour
 	
 	public void updateFall ()
 	{
-		distanceText.text = Mathf.Floor ((float)(fallSteps / linesToMeter)).ToString ("0 M");
+		distanceText.text = Mathf.Floor (fallSteps / linesToMeter).ToString ("0 M");
 		distanceText.nonRecomputeCommit ();
 	}
 

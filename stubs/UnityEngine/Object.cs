@@ -163,10 +163,6 @@ namespace UnityEngine {
 			return go.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type) {
-			return go.GetComponent(type);
-		}
-
 		public void SendMessage(string methodName) {
 			go.SendMessage(methodName);
 		}
