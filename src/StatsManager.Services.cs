@@ -252,8 +252,8 @@ public partial class StatsManager : MonoBehaviour {
         foreach (GoogleSkuInfo val in infoList) {
             if (val.productId == buyCoinButton.INAPP_NAMES[4]) {
                 if (coinDoublerCurrencyCode == val.priceCurrencyCode) {
-                    long test2 = -1;
-                    if (!long.TryParse(coinDoublerCost, out test2)) {
+                    long storedCost = -1;
+                    if (!long.TryParse(coinDoublerCost, out storedCost)) {
                         coinDoublerCurrencyCode = val.priceCurrencyCode;
                         coinDoublerCost = val.priceAmountMicrosInt.ToString();
                         coinDoublerSave = 0;
@@ -262,7 +262,7 @@ public partial class StatsManager : MonoBehaviour {
                         if (val.priceAmountMicrosInt < 0) {
                             coinDoublerSave = 0;
                         } else {
-                            coinDoublerSave = Mathf.RoundToInt(100f * (((float)(test2 - val.priceAmountMicrosInt)) / ((float)test2)));
+                            coinDoublerSave = Mathf.RoundToInt(100f * (((float)(storedCost - val.priceAmountMicrosInt)) / ((float)storedCost)));
                         }
                     }
                 } else {
@@ -273,8 +273,8 @@ public partial class StatsManager : MonoBehaviour {
             }
             if (val.productId == buyCoinButton.INAPP_NAMES[9]) {
                 if (shapeCreatorCurrencyCode == val.priceCurrencyCode) {
-                    long test3 = -1;
-                    if (!long.TryParse(shapeCreatorCost, out test3)) {
+                    long storedCost = -1;
+                    if (!long.TryParse(shapeCreatorCost, out storedCost)) {
                         shapeCreatorCurrencyCode = val.priceCurrencyCode;
                         shapeCreatorCost = val.priceAmountMicrosInt.ToString();
                         shapeCreatorSave = 0;
@@ -283,7 +283,7 @@ public partial class StatsManager : MonoBehaviour {
                         if (val.priceAmountMicrosInt < 0) {
                             shapeCreatorSave = 0;
                         } else {
-                            shapeCreatorSave = Mathf.RoundToInt(100f * (((float)(test3 - val.priceAmountMicrosInt)) / ((float)test3)));
+                            shapeCreatorSave = Mathf.RoundToInt(100f * (((float)(storedCost - val.priceAmountMicrosInt)) / ((float)storedCost)));
                         }
                     }
                 } else {

@@ -82,9 +82,9 @@ public class WallpaperMenu : MonoBehaviour
 			// the last (i+2)/2, e.g. 12 tiles gives ids 5 and 6 at i 10 and 11.
 			if (i >= this.buttons.Length - 2)
 			{
-				int num2 = i + ((i != this.buttons.Length - 2) ? 2 : 1);
-				transform.Translate(0f, -(num2 / 2) * 290f, 0f);
-				this.buttons[i].id = num2 / 2;
+				int doubledRow = i + ((i != this.buttons.Length - 2) ? 2 : 1);
+				transform.Translate(0f, -(doubledRow / 2) * 290f, 0f);
+				this.buttons[i].id = doubledRow / 2;
 			}
 			else if (i % 2 == 0)
 			{
